@@ -56,9 +56,8 @@ public class METournamentManager{
             m_lastRound = m_RoundsTimeStamp.Count - 1;
             m_actualState = TournamentState.ENDED;
         }
-        // Compares against UtcNow although stored dates were converted to local time, unlike the
-        // DateTime.Now check above.
-        if(m_lastRound > -1 && m_lastRound < m_RoundsTimeStamp.Count && DateTime.UtcNow < m_RoundsTimeStamp[m_lastRound])
+        // Stored dates were converted to local time, so compare with local time.
+        if(m_lastRound > -1 && m_lastRound < m_RoundsTimeStamp.Count && DateTime.Now < m_RoundsTimeStamp[m_lastRound])
         {
             m_actualState = TournamentState.PENDING;
         }

@@ -1,0 +1,6 @@
+public enum AbilityDuration
+{
+	NONE,
+	FIXED,
+	UNDEFINED
+}

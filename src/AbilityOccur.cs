@@ -1,0 +1,7 @@
+public enum AbilityOccur
+{
+	NONE,
+	FIXED,
+	UNDEFINED,
+	INFINITE
+}

@@ -1,0 +1,6 @@
+public enum AbilityTarget
+{
+	ME,
+	OPPONENT,
+	BOTH
+}

@@ -1,0 +1,6 @@
+public enum Defense
+{
+	None,
+	Block,
+	Dodge
+}

@@ -1,0 +1,6 @@
+public enum TournamentState
+{
+	RUNNING,
+	PENDING,
+	ENDED
+}
