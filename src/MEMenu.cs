@@ -258,6 +258,9 @@ public class MEMenu : MonoBehaviour
   }
   public static Font TryMobileFont(Font a_font, MEFontStyle a_style)
   {
+    Font font;
+    if (m_loadedFonts != null && Instance.m_font_name != null && m_loadedFonts.TryGetValue(Instance.m_font_name + "_" + a_style, out font))
+      return font;
     return a_font;
   }
 
@@ -354,6 +357,13 @@ public class MEMenu : MonoBehaviour
 
   public GUISkin PrepareGUISkin(ref GUISkin a_skin)
   {
+    if (a_skin == null)
+      return a_skin;
+    a_skin.font = TryMobileFont(a_skin.font, m_ratio >= 1.5f ? MEFontStyle.High : m_ratio >= 0.8f ? MEFontStyle.Medium : MEFontStyle.Low);
+    a_skin.label = PrepareStyle(a_skin.label, m_ratio);
+    a_skin.button = PrepareStyle(a_skin.button, m_ratio);
+    a_skin.textField = PrepareStyle(a_skin.textField, m_ratio);
+    a_skin.window = PrepareStyle(a_skin.window, m_ratio);
     return a_skin;
   }
 	// Use this for initialization
@@ -496,6 +506,7 @@ public class MEMenu : MonoBehaviour
 
   public static void AddPreviousPage(GUIConstants.MenuType typePage)
   {
+    GUIManager.Instance.m_previousMenus.Add(typePage);
   }
   public static void GotoMenuMorphee(int a_pageId)
   {
@@ -711,7 +722,7 @@ public class MEMenu : MonoBehaviour
       MEAction action = new MEAction();
       action.component = this;
       Type[] types = { typeof(MEPage)};
-      action.method = GUIManager.Instance.GetType().GetMethod("GotoPage", types);
+      action.method = GUIManager.Instance.GetType().GetMethod("GotoMenu", types);
       action.AddParamValue(typeof(MEPage), a_page);
       AddPopup(a_page.GetPageTitle(), UTextManager.GetText("txt_" + a_description), MEPopupType.Transition, action, a_image, null);
     }
@@ -880,8 +891,7 @@ public class MEMenu : MonoBehaviour
     if (MESound.Instance.m_popUpSound != null)
       MESound.PlayOneShot(MESound.Instance.m_popUpSound,1f);
     
-    // Called without a null check, so OnPopupActive must be assigned before any popup is queued.
-    Instance.OnPopupActive();
+    if (Instance.OnPopupActive != null) Instance.OnPopupActive();
     
     return newPopup;
   }

@@ -85,8 +85,9 @@ namespace UnityEngine
     public class Debug
     {
         public static bool isDebugBuild => true;
-        public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
+        // The engine's log goes to standard error; standard output is the host's.
+        public static void Log(object message) => Console.Error.WriteLine(message);
+        public static void LogWarning(object message) => Console.Error.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.Error.WriteLine("[Error] " + message);
     }
 }

@@ -46,6 +46,9 @@ namespace UnityEngine
             ResumeCoroutines(true);
         }
 
+        // The live GameObjects at the top of the scene, for a host that shows what is on screen.
+        public static List<GameObject> Roots() => GameObject.live.Where(go => go.transform.parent == null).ToList();
+
         public static void Frames(int n)
         {
             for (int i = 0; i < n; i++)

@@ -141,12 +141,37 @@ namespace UnityEngine
         }
 
         public static Color color { get; set; } = Color.white;
+
+        public static bool Button(Rect position, string text) => GUIRecord.Button(text, position);
+        public static void Label(Rect position, string text) => GUIRecord.Add("label", text, position);
     }
 
     public class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) => GUIRecord.Add("label", text, default(Rect));
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUIRecord.Add("label", text, default(Rect));
+
+        public static void Label(Texture image, params GUILayoutOption[] options) => GUIRecord.Add("image", image == null ? "" : image.name, default(Rect));
+        public static bool Button(string text, params GUILayoutOption[] options) => GUIRecord.Button(text, default(Rect));
+        public static string TextField(string text, params GUILayoutOption[] options) => GUIRecord.TextField(text);
+
+        // Records the area; the layout calls inside it keep no position here.
+        public static void BeginArea(Rect screenRect) => GUIRecord.Add("area", "", screenRect);
+
+        public static void EndArea()
+        {
+        }
+
+        // Nothing scrolls here: the position is given back unchanged.
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+        {
+            GUIRecord.Add("scrollview", "", default(Rect));
+            return scrollPosition;
+        }
+
+        public static void EndScrollView()
+        {
+        }
 
         public static void BeginVertical(params GUILayoutOption[] options)
         {

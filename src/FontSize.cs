@@ -1,0 +1,6 @@
+[System.Serializable]
+public class FontSize
+{
+	public string name;
+	public int size;
+}

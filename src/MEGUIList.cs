@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A list of tappable items drawn in a scroll view inside an area.
+/// </summary>
+public static class MEGUIList
+{
+	/// <summary>
+	/// Called with the index of each tapped item.
+	/// </summary>
+	public static Action<int> m_onSelectionList;
+
+	/// <summary>
+	/// Draws the items; returns the tapped item's index, else a_selected.
+	/// </summary>
+	public static int GUIList(string[] a_items, int a_selected, Vector2 a_scroll, Rect a_area)
+	{
+		int selected = a_selected;
+		GUILayout.BeginArea(a_area);
+		GUILayout.BeginScrollView(a_scroll);
+		for (int i = 0; a_items != null && i < a_items.Length; i++)
+		{
+			if (GUILayout.Button(a_items[i]))
+			{
+				selected = i;
+				if (m_onSelectionList != null)
+					m_onSelectionList(i);
+			}
+		}
+		GUILayout.EndScrollView();
+		GUILayout.EndArea();
+		return selected;
+	}
+
+	public static int GUIList(Dictionary<string, Texture2D> a_items, int a_selected, Vector2 a_scroll, Rect a_area)
+	{
+		return GUIList(a_items == null ? null : new List<string>(a_items.Keys).ToArray(), a_selected, a_scroll, a_area);
+	}
+
+	public static int GUIList(GUIContent[] a_items, int a_selected, Vector2 a_scroll, Rect a_area)
+	{
+		return GUIList(a_items == null ? null : Array.ConvertAll(a_items, (GUIContent c) => c == null ? "" : c.text), a_selected, a_scroll, a_area);
+	}
+}

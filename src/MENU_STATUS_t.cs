@@ -1,0 +1,9 @@
+public enum MENU_STATUS_t
+{
+	UNKNOW,
+	ACTIVE,
+	DISABLED,
+	FADEIN,
+	FADEOUT,
+	POPUP
+}

@@ -1,0 +1,6 @@
+public enum MEPopupState
+{
+	Opening,
+	Open,
+	Closing
+}

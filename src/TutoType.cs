@@ -1,0 +1,5 @@
+public enum TutoType
+{
+	NONE,
+	ALL
+}

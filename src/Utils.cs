@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using BulkyPix.Unity;
+using UnityEngine;
+
+public static class Utils
+{
+	public static void SetClipText(UMovieClipBase a_clip, string a_text)
+	{
+		if (a_clip != null)
+			a_clip.Text = a_text;
+	}
+
+	/// <summary>
+	/// Sets the text of the clip tagged a_tag under a_root; nothing happens without root or tag.
+	/// </summary>
+	public static void SetClipText(UMovieClip a_root, string a_tag, string a_text)
+	{
+		if (a_root != null && a_tag != null)
+			SetClipText(a_root.FindByTag(a_tag), a_text);
+	}
+
+	/// <summary>
+	/// A plain table of "key=value" lines read from a Resources text file; "#" starts a comment line.
+	/// </summary>
+	public static Dictionary<string, string> ReadTable(string a_resource)
+	{
+		Dictionary<string, string> table = new Dictionary<string, string>();
+		TextAsset file = Resources.Load(a_resource) as TextAsset;
+		foreach (string line in file.text.Split('\n'))
+		{
+			int separator = line.IndexOf('=');
+			if (separator > 0 && !line.StartsWith("#"))
+				table[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
+		}
+		return table;
+	}
+}
