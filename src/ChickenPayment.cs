@@ -211,5 +211,6 @@ public class ChickenPayment : MonoBehaviour
       BEDebug.Log("error chicken product not found for " + a_internProduct.m_id);
       return;
     }
+    MEInAppPurchase.Instance.buyProduct(a_internProduct);
   }
 }

@@ -19,6 +19,7 @@ public class GUIManager : MonoBehaviour
 	/// </summary>
 	private static Dictionary<GUIConstants.MenuType, Type> s_screens = new Dictionary<GUIConstants.MenuType, Type>
 	{
+		{ GUIConstants.MenuType.Title, typeof(MenuTitle) },
 		{ GUIConstants.MenuType.Bonus, typeof(MenuFreeMoney) }
 	};
 

@@ -11,6 +11,8 @@ public static class Host
 {
 	// frames run after each command, enough for the input cooldown after a change
 	public const int SETTLE_FRAMES = 10;
+	// real time per frame, so that the server's replies arrive as they would on a phone
+	public const int FRAME_MS = 10;
 
 	public static void Main()
 	{
@@ -20,7 +22,7 @@ public static class Host
 	public static void Run(TextReader a_input, TextWriter a_output)
 	{
 		new GameObject("CFMain").AddComponent<CFMain>();
-		Engine.Frames(SETTLE_FRAMES);
+		Frames(SETTLE_FRAMES);
 		a_output.Write(Show());
 		string line;
 		while ((line = a_input.ReadLine()) != null)
@@ -39,7 +41,7 @@ public static class Host
 					GUIRecord.Type(arg);
 					break;
 				case "frames":
-					Engine.Frames(int.Parse(arg));
+					Frames(int.Parse(arg));
 					continue;
 				case "show":
 					a_output.Write(Show());
@@ -52,7 +54,16 @@ public static class Host
 					a_output.WriteLine("commands: goto <menu or page>, tap <button or text>, type <text>, frames <n>, show, quit");
 					continue;
 			}
-			Engine.Frames(SETTLE_FRAMES);
+			Frames(SETTLE_FRAMES);
+		}
+	}
+
+	private static void Frames(int a_count)
+	{
+		for (int i = 0; i < a_count; i++)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep(FRAME_MS);
 		}
 	}
 
@@ -78,7 +89,7 @@ public static class Host
 		StringWriter text = new StringWriter();
 		foreach (GameObject root in Engine.Roots())
 		{
-			if (root.GetComponent<InterfaceBase>() == null || !root.activeSelf)
+			if (root.GetComponentInChildren<UMovieClip>() == null)
 				continue;
 			text.WriteLine("== " + root.name);
 			for (int i = 0; i < root.transform.childCount; i++)

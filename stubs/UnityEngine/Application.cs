@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        internal const int Frames = 3;
+        internal const int Frames = 60;
         internal int frames;
 
         public bool isDone { get; internal set; }

@@ -26,11 +26,13 @@ public class MenuTests : GameTest
 		GUIManager.GoBackMenu();
 		Assert.Same(main, MEMenu.pageActive);
 		GUIManager.GoBackMenu();
-		Assert.IsType<MenuFreeMoney>(Screen());
+		Assert.IsType<MenuTitle>(Screen());
 		Assert.Null(MEMenu.pageActive);
 
 		// a tap during the input cooldown after a change is ignored; back then reopens the screen
 		// left for the same one
+		GUIManager.GotoMenu(GUIConstants.MenuType.Bonus);
+		Engine.Frames(Host.SETTLE_FRAMES);
 		GUIManager.GotoMenu(GUIConstants.MenuType.Bonus);
 		MenuBase bonus = Screen();
 		bonus.GetComponentInChildren<GUIButton>().gameObject.SendMessage("OnMouseUpAsButton");
@@ -40,7 +42,7 @@ public class MenuTests : GameTest
 		Tap("btn_back");
 		Assert.NotSame(bonus, Screen());
 		Assert.IsType<MenuFreeMoney>(Screen());
-		Assert.Empty(GUIManager.Instance.m_previousMenus);
+		Assert.Equal(new[] { GUIConstants.MenuType.Title }, GUIManager.Instance.m_previousMenus);
 	}
 
 	[Fact]
@@ -53,7 +55,7 @@ public class MenuTests : GameTest
 		MEMenu.BlockPageTransitions();
 		GUIManager.GotoMenu("Main");
 		Assert.Null(MEMenu.pageActive);
-		Assert.IsType<MenuFreeMoney>(Screen());
+		Assert.IsType<MenuTitle>(Screen());
 		Engine.Frame();
 		GUIManager.GotoMenu("Main");
 		Assert.Same(main, MEMenu.pageActive);

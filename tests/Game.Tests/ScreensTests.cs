@@ -23,13 +23,14 @@ public class ScreensTests : GameTest
 	public void TheStartShowsTheGameAndAButtonTapReachesItsCallback()
 	{
 		StringWriter output = new StringWriter();
-		Host.Run(new StringReader("show\ntap btn_back\nshow\nquit\n"), output);
+		Host.Run(new StringReader("show\ngoto Bonus\nshow\ntap btn_back\nshow\nquit\n"), output);
 		string[] shown = output.ToString().Split("== ");
-		Assert.Contains("mc_txt_bienvenue \"" + UTextManager.GetText("txt__Info_labo") + "\"", shown[1]);
-		Assert.Contains("btn_daily_connexion", shown[2]);
-		// the back button left the start screen for the main menu, which is not part of this program
-		Assert.Equal(GUIConstants.MenuType.Main, GUIManager.Instance.m_requestedMenu);
-		Assert.Contains("(asked for Main, not part of this program)", shown[shown.Length - 1]);
+		Assert.Contains("btn_start", shown[1]);
+		Assert.Contains("mc_txt_bienvenue \"" + UTextManager.GetText("txt__Info_labo") + "\"", shown[3]);
+		Assert.Contains("btn_daily_connexion", shown[3]);
+		// the back button went back to the title
+		Assert.Contains("btn_start", shown[4]);
+		Assert.IsType<MenuTitle>(Screen());
 		Assert.Empty(Engine.Errors);
 	}
 }

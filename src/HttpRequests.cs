@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The client of the game's server: each request posts form fields (with the signed-in player's
+/// uid) to the server address of the settings followed by the action's name; the reply's text
+/// goes to a_onOk, a failure to a_onError.
+/// </summary>
+public static class HttpRequests
+{
+	public static void login(string a_device, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("login", a_onOk, a_onError, "device", a_device);
+	}
+
+	public static void getChickens(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getChickens", a_onOk, a_onError);
+	}
+
+	public static void saveProfile(int a_feathers, int a_eggs, string a_chickenXml, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("saveProfile", a_onOk, a_onError, "feathers", a_feathers.ToString(), "eggs", a_eggs.ToString(), "chicken", a_chickenXml);
+	}
+
+	public static void GetPacksProductIds(Action<string> a_onOk)
+	{
+		Send("getPacks", a_onOk, null);
+	}
+
+	private static void Send(string a_action, Action<string> a_onOk, Action<string> a_onError, params string[] a_fields)
+	{
+		WWWForm form = new WWWForm();
+		if (MEProfile.UserID != null)
+			form.AddField("uid", MEProfile.UserID);
+		for (int i = 0; i + 1 < a_fields.Length; i += 2)
+			form.AddField(a_fields[i], a_fields[i + 1]);
+		CFMain.Instance.StartCoroutine(Request(MEngine.Instance.m_serverUrl + a_action, form, a_onOk, a_onError));
+	}
+
+	private static IEnumerator Request(string a_url, WWWForm a_form, Action<string> a_onOk, Action<string> a_onError)
+	{
+		WWW www = new WWW(a_url, a_form);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			BEDebug.LogWarning("[HttpRequests] " + a_url + ": " + www.error + " " + www.text);
+			if (a_onError != null)
+				a_onError(www.error);
+		}
+		else if (a_onOk != null)
+			a_onOk(www.text);
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The signed-in player's profile.
+/// </summary>
+public static class MEProfile
+{
+	public static string UserID;
+	public static string Nickname;
+	/// <summary>
+	/// "-1" while the account is not linked to Facebook.
+	/// </summary>
+	public static string FacebookID = "-1";
+}

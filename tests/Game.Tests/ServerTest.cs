@@ -1,0 +1,49 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Tests against the game's server stand-in, started in process on a free port: the settings'
+/// server address is pointed at it, as a phone's build would be.
+/// </summary>
+public abstract class ServerTest : GameTest, IDisposable
+{
+	protected GameServer m_server = GameServer.Start(0);
+
+	protected ServerTest()
+	{
+		MEngine.Instance.m_serverUrl = m_server.Url;
+		MEProfile.UserID = null;
+		MEProfile.FacebookID = "-1";
+		// a new process: the title's delayed level is not loaded and the store knows no product
+		typeof(MenuTitle).GetField("bDelayedLevelDone_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(MEInAppPurchase).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public void Dispose()
+	{
+		m_server.Stop();
+	}
+
+	protected static bool Wait(Func<bool> a_condition)
+	{
+		return Engine.FramesUntil(a_condition, 600, 5);
+	}
+
+	/// <summary>
+	/// The start, then btn_start on the title screen, until the player is signed in.
+	/// </summary>
+	protected static void SignIn()
+	{
+		Start();
+		Tap("btn_start");
+		if (!Wait(() => CFMain.Instance.isAuthentified()))
+			throw new Exception("not signed in");
+		Engine.Frames(Host.SETTLE_FRAMES);
+	}
+
+	protected static string PopupTitle()
+	{
+		return GUIManager.Instance.m_popups.Count > 0 ? GUIManager.Instance.m_popups[GUIManager.Instance.m_popups.Count - 1].m_config.GetText("Title") : null;
+	}
+}
