@@ -27,6 +27,17 @@ public class CFMain : MonoBehaviour
 		new GameObject("ChickenManager").AddComponent<ChickenManager>();
 		new GameObject("ChickenPayment").AddComponent<ChickenPayment>();
 		MEMenu.Check().m_startPage = m_startMenu.ToString();
+		// MEAds as its prefab: profiles and the Tapjoy manager prefab set before its Awake
+		GameObject ads = new GameObject("MEAds");
+		ads.SetActive(false);
+		MEAds meAds = ads.AddComponent<MEAds>();
+		meAds.m_androidProfile = MEngine.Instance.GetAdsProfile(MEDeviceType.Android);
+		meAds.m_iOsProfile = MEngine.Instance.GetAdsProfile(MEDeviceType.iOs);
+		meAds.m_pcProfile = MEngine.Instance.GetAdsProfile(MEDeviceType.PC);
+		meAds.m_prefabAndroidTapjoyManager = new GameObject("TapjoyAndroidManager");
+		meAds.m_prefabAndroidTapjoyManager.SetActive(false);
+		meAds.m_prefabAndroidTapjoyManager.AddComponent<TapjoyAndroidManager>();
+		ads.SetActive(true);
 	}
 
 	public bool isAuthentified()

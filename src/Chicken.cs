@@ -59,6 +59,16 @@ public class Chicken
 	public Dictionary<ChickenStat, int> m_stats = new Dictionary<ChickenStat, int>();
 	public Dictionary<ChickenStat, int> m_buffs = new Dictionary<ChickenStat, int>();
 	public List<ChickenAccessory> m_wornAccessories = new List<ChickenAccessory>();
+	public ChickenDefines.CATEGORY CATEGORY;
+	public Color SkinColor = Color.white;
+	public Color CombColor = Color.red;
+	public Color BeakColor = Color.white;
+	public Color PawsColor = Color.white;
+	public Color EyesColor = Color.black;
+	// the frames of the chicken's body parts
+	public int m_typeBeak;
+	public int m_typePaws;
+	public int m_typeComb;
 
 	public Chicken(bool a_isMine)
 	{
@@ -74,6 +84,20 @@ public class Chicken
 	}
 
 	/// <summary>
+	/// The id of the worn accessory of that type, -1 for none.
+	/// </summary>
+	public int GetActualAccessory(typeAccessory a_type)
+	{
+		ChickenAccessory worn = m_wornAccessories.Find(a => a.m_type == a_type);
+		return worn != null ? worn.m_id : -1;
+	}
+
+	public static string GetLevelTxt(Chicken a_chicken)
+	{
+		return a_chicken == null ? string.Empty : UTextManager.GetText("txt__Level") + " " + a_chicken.m_stats[ChickenStat.level];
+	}
+
+	/// <summary>
 	/// The buffs start each fight equal to the stats.
 	/// </summary>
 	public void ResetBuffs()
@@ -85,11 +109,16 @@ public class Chicken
 	{
 		m_name = a_node.Attributes["name"] != null ? a_node.Attributes["name"].Value : string.Empty;
 		foreach (ChickenStat stat in System.Enum.GetValues(typeof(ChickenStat)))
-		{
-			XmlAttribute attr = a_node.Attributes[stat.ToString()];
-			if (attr != null)
-				m_stats[stat] = int.Parse(attr.Value);
-		}
+			m_stats[stat] = ReadInt(a_node, stat.ToString(), m_stats[stat]);
+		CATEGORY = (ChickenDefines.CATEGORY)ReadInt(a_node, "category", (int)CATEGORY);
+		m_typeBeak = ReadInt(a_node, "beak", m_typeBeak);
+		m_typePaws = ReadInt(a_node, "paws", m_typePaws);
+		m_typeComb = ReadInt(a_node, "comb", m_typeComb);
+		SkinColor = ReadColor(a_node, "skinColor", SkinColor);
+		CombColor = ReadColor(a_node, "combColor", CombColor);
+		BeakColor = ReadColor(a_node, "beakColor", BeakColor);
+		PawsColor = ReadColor(a_node, "pawsColor", PawsColor);
+		EyesColor = ReadColor(a_node, "eyesColor", EyesColor);
 		m_wornAccessories.Clear();
 		foreach (XmlNode node in a_node.SelectNodes("accessory"))
 			m_wornAccessories.Add(new ChickenAccessory(node));
@@ -107,9 +136,39 @@ public class Chicken
 			a_writer.WriteAttributeString("owner", a_ownerUid.ToString());
 		foreach (KeyValuePair<ChickenStat, int> stat in m_stats)
 			a_writer.WriteAttributeString(stat.Key.ToString(), stat.Value.ToString());
+		a_writer.WriteAttributeString("category", ((int)CATEGORY).ToString());
+		a_writer.WriteAttributeString("beak", m_typeBeak.ToString());
+		a_writer.WriteAttributeString("paws", m_typePaws.ToString());
+		a_writer.WriteAttributeString("comb", m_typeComb.ToString());
+		a_writer.WriteAttributeString("skinColor", ColorText(SkinColor));
+		a_writer.WriteAttributeString("combColor", ColorText(CombColor));
+		a_writer.WriteAttributeString("beakColor", ColorText(BeakColor));
+		a_writer.WriteAttributeString("pawsColor", ColorText(PawsColor));
+		a_writer.WriteAttributeString("eyesColor", ColorText(EyesColor));
 		foreach (ChickenAccessory accessory in m_wornAccessories)
 			accessory.generateXML(a_writer);
 		a_writer.WriteEndElement();
+	}
+
+	private static int ReadInt(XmlNode a_node, string a_name, int a_default)
+	{
+		XmlAttribute attr = a_node.Attributes[a_name];
+		return attr != null ? int.Parse(attr.Value) : a_default;
+	}
+
+	// a colour is written "#RRGGBB"
+	private static Color ReadColor(XmlNode a_node, string a_name, Color a_default)
+	{
+		XmlAttribute attr = a_node.Attributes[a_name];
+		if (attr == null)
+			return a_default;
+		int rgb = System.Convert.ToInt32(attr.Value.TrimStart('#'), 16);
+		return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
+	}
+
+	private static string ColorText(Color a_color)
+	{
+		return "#" + ((int)System.Math.Round(a_color.r * 255)).ToString("X2") + ((int)System.Math.Round(a_color.g * 255)).ToString("X2") + ((int)System.Math.Round(a_color.b * 255)).ToString("X2");
 	}
 
 	public override string ToString()

@@ -1,4 +1,5 @@
 using System.Xml;
+using UnityEngine;
 
 /// <summary>
 /// An accessory a chicken can wear: &lt;accessory id="" type="" subtype="" frame=""/&gt;.
@@ -9,6 +10,7 @@ public class ChickenAccessory
 	public typeAccessory m_type;
 	public int m_subType;
 	public int m_frame;
+	public Texture2D m_image;
 
 	public ChickenAccessory(XmlNode a_node)
 	{

@@ -146,8 +146,8 @@ public class ChickenPreview
                         new Vector3(clipTransform.transform.position.x, clipTransform.transform.position.y, clipTransform.transform.position.z), // pos
                         clip.gameObject.layer, // layer
                         headOnly, // isHeadOnly
-                        true, // displayProps
-                        -10f // rotationY
+                        true, // miniHead
+                        -10f // offsetZ
                         );            
         }
     }

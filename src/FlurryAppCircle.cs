@@ -26,6 +26,10 @@ public  class FlurryAppCircle : MonoBehaviour {
    
    public static void showAd( string a_adspace )
    {	
+#region Debug	
+	BEDebug.Log("[FlurryAppCircle] Android showAd "+a_adspace, true);
+#endregion Debug
+	FlurryAndroid.displayAd(a_adspace, FlurryAdSize.Bottom, 0);
    }
    
    public static void setUserId ( string a_uid )
@@ -38,10 +42,18 @@ public  class FlurryAppCircle : MonoBehaviour {
    
    public static void showFullScreenAd(string a_adspace )
    {
+#region Debug	
+	BEDebug.Log("[FlurryAppCircle] Android showFullScreenAd "+a_adspace, true);
+#endregion Debug
+	FlurryAndroid.displayAd(a_adspace, FlurryAdSize.FullScreen, 0);
    }
    
    public static void removeAd ( string a_adspace = null )
    { 
+#region Debug	
+	BEDebug.Log("[FlurryAppCircle] Android removeAd "+a_adspace, true);
+#endregion Debug
+	FlurryAndroid.removeAdFromSpace(a_adspace ?? string.Empty);
    }
 
    public static void logEvent(string a_event)

@@ -8,6 +8,8 @@ public class MEMoPub : MonoBehaviour
 	private static bool m_init = false;
 	public static void Init(string Id, GameObject a_prefabMoPubManager)
 	{
+		m_id = Id;
+		m_init = true;
 	}
 	
 	private static string m_id = string.Empty;
@@ -15,16 +17,24 @@ public class MEMoPub : MonoBehaviour
 	{
 		if (!m_init)
 			return;
+		using (AndroidJavaClass moPub = new AndroidJavaClass("com.prime31.MoPubPlugin"))
+			moPub.CallStatic("showInterstitialAd", m_id);
 	}
 
 	public static void CreateBanner()
 	{
 		if (!m_init)
 			return;
+		using (AndroidJavaClass moPub = new AndroidJavaClass("com.prime31.MoPubPlugin"))
+			moPub.CallStatic("createBanner", m_id);
 	}
 
 	public static void DeleteBanner()
 	{                           
+		if (!m_init)
+			return;
+		using (AndroidJavaClass moPub = new AndroidJavaClass("com.prime31.MoPubPlugin"))
+			moPub.CallStatic("destroyBanner");
 	}
 
     public static void MOPUBonAdLoadedEvent()

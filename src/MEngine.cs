@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The engine's settings, read from the plain file Resources/settings.txt ("key=value" lines):
-/// the server environment and the game server's address, on this machine.
+/// the server environment, the game server's address on this machine, the device type and its ads.
 /// </summary>
 public class MEngine
 {
@@ -14,6 +14,11 @@ public class MEngine
 	}
 
 	private static MEngine s_instance;
+
+	/// <summary>
+	/// The device this build runs on (setting "device_type"): it picks MEAds' ad profile.
+	/// </summary>
+	public static MEDeviceType DeviceType = (MEDeviceType)System.Enum.Parse(typeof(MEDeviceType), Instance.GetSetting("device_type", "Android"));
 
 	public ServerEnv m_ServerEnv;
 	public string m_serverUrl;
@@ -40,5 +45,24 @@ public class MEngine
 	{
 		string value;
 		return m_settings.TryGetValue(a_key, out value) ? value : a_default;
+	}
+
+	/// <summary>
+	/// The ad profile of a device type, as MEAds' inspector would set it: each "ads.<device>.<MEAdsConfig
+	/// field>" setting sets that field; null when the settings give that device type none.
+	/// </summary>
+	public MEAdsConfig GetAdsProfile(MEDeviceType a_device)
+	{
+		MEAdsConfig profile = null;
+		foreach (System.Reflection.FieldInfo field in typeof(MEAdsConfig).GetFields())
+		{
+			string value;
+			if (m_settings.TryGetValue("ads." + a_device + "." + field.Name, out value))
+			{
+				profile = profile ?? new MEAdsConfig();
+				field.SetValue(profile, System.Convert.ChangeType(value, field.FieldType));
+			}
+		}
+		return profile;
 	}
 }

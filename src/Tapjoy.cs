@@ -33,18 +33,44 @@ public class Tapjoy : MonoBehaviour {
 	public static void Init(string appId, string secret_key, GameObject a_prefabTapjoyManager)
 	{
 		m_tappoints = 0;		
+		a_prefabTapjoyManager.SetActive(true);
+		if (!initTapJoy)
+		{
+			TapjoyAndroidManager.tappointsEarnedEvent += TJtappointsEarnedEvent;
+			TapjoyAndroidManager.getTappointsEvent += TJTapPointsReceived;
+			TapjoyAndroidManager.getTappointsFailedEvent += TJReceiveTapPointsFailed;
+			TapjoyAndroidManager.spendtapPointsEvent += TJTapPointsSpent;
+			TapjoyAndroidManager.spendtapPointsFailedEvent += TJspendTapPointsFailed;
+		}
+		using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		tapjoyConnect = new AndroidJavaClass("com.tapjoy.TapjoyConnect");
+		tapjoyConnect.CallStatic("requestTapjoyConnect", currentActivity, appId, secret_key);
+		initTapJoy = true;
 	}
 
 	public static void CreateBanner()
 	{
+		if (!initTapJoy)
+			return;
+		tapjoyBanner = new AndroidJavaObject("com.tapjoy.TapjoyDisplayAd", currentActivity);
+		tapjoyBanner.Call("getDisplayAd");
 	}
 
 	public static void DeleteBanner()
 	{
+		if (tapjoyBanner == null)
+			return;
+		tapjoyBanner.Call("removeDisplayAd");
+		tapjoyBanner.Dispose();
+		tapjoyBanner = null;
 	}
 	
 	public static void ShowOffers()
 	{
+		if (!initTapJoy)
+			return;
+		tapjoyConnect.CallStatic("showOffers", currentActivity);
 	}
 	
 	public static void ShowFullScreenAd(string a_currency)

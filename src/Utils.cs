@@ -34,4 +34,21 @@ public static class Utils
 		}
 		return table;
 	}
+
+	/// <summary>
+	/// The longest animation among the clips of that object, in seconds.
+	/// </summary>
+	public static float GetUpperAnimationTime(GameObject a_object)
+	{
+		float longest = 0;
+		foreach (UMovieClip clip in a_object.GetComponentsInChildren<UMovieClip>(true))
+			longest = Mathf.Max(longest, clip.Length);
+		return longest;
+	}
+
+	public static void EnableAnimationRecursively(GameObject a_object, bool a_enable)
+	{
+		foreach (UMovieClip clip in a_object.GetComponentsInChildren<UMovieClip>(true))
+			clip.enabled = a_enable;
+	}
 }

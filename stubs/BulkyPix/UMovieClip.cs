@@ -1,7 +1,8 @@
 // Stand-in for the BulkyPix SWF movie-clip renderer, which does not run here: a clip is a
 // GameObject built from a view, Resources/<asset path>.xml, a tree of
-// <clip name="" states="a,b" state="" text="" visible="0">, <layer name=""> and <element name="">.
-// Nothing is drawn; the clips keep their visibility, state and text.
+// <clip name="" states="a,b" state="" text="" length="" visible="0">, <layer name=""> and
+// <element name="">. Nothing is drawn; the clips keep their visibility, state (a named state, or a
+// frame number for a clip that names none), text and animation length in seconds.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -23,6 +24,7 @@ namespace BulkyPix.Unity
 	public class UMovieClip : UMovieClipBase
 	{
 		public string[] States = new string[0];
+		public float Length;
 		public int CurrentState { get; private set; }
 		public bool IsPlaying { get; private set; }
 
@@ -66,6 +68,8 @@ namespace BulkyPix.Unity
 					clip.States = a_node.GetAttribute("states").Split(',');
 				if (a_node.HasAttribute("text"))
 					clip.Text = a_node.GetAttribute("text");
+				if (a_node.HasAttribute("length"))
+					clip.Length = float.Parse(a_node.GetAttribute("length"), System.Globalization.CultureInfo.InvariantCulture);
 				if (a_node.HasAttribute("state"))
 					clip.SetState(a_node.GetAttribute("state"));
 				built = clip;
@@ -103,7 +107,7 @@ namespace BulkyPix.Unity
 
 		public void SetState(int a_state)
 		{
-			if (a_state >= 0 && a_state < Math.Max(1, States.Length))
+			if (a_state >= 0 && (States.Length == 0 || a_state < States.Length))
 				CurrentState = a_state;
 			else
 				Debug.LogWarning(name + " has no state " + a_state);

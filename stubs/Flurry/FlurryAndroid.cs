@@ -1,5 +1,5 @@
 // Stand-in for the Flurry analytics SDK for Android, which does not run here: it records the
-// sessions, user ids and events the game sends.
+// sessions, user ids, events and ad requests the game sends.
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +8,8 @@ public static class FlurryAndroid
 	public static readonly List<string> Sessions = new List<string>();
 	public static readonly List<string> Events = new List<string>();
 	public static string UserId;
+	// The ad requests, "displayAd(space, size)" and "removeAdFromSpace(space)", in order.
+	public static readonly List<string> Ads = new List<string>();
 
 	public static void onStartSession(string a_key, bool a_testLocation, bool a_testAds)
 	{
@@ -46,6 +48,23 @@ public static class FlurryAndroid
 	{
 		Events.Add(a_event + " (end)");
 	}
+
+	public static void displayAd(string a_adSpace, FlurryAdSize a_size, long a_timeout)
+	{
+		Ads.Add("displayAd(" + a_adSpace + ", " + a_size + ")");
+	}
+
+	public static void removeAdFromSpace(string a_adSpace)
+	{
+		Ads.Add("removeAdFromSpace(" + a_adSpace + ")");
+	}
+}
+
+public enum FlurryAdSize
+{
+	Top = 1,
+	Bottom = 2,
+	FullScreen = 3
 }
 
 // The ad callbacks the Flurry SDK raises; this stand-in shows no ads and raises none.

@@ -13,6 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
         private bool m_active = true;
+        private readonly List<Component> m_asleep = new List<Component>();
 
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -34,19 +35,41 @@ namespace UnityEngine
                 AddComponent(t);
         }
 
-        public void SetActive(bool value) => m_active = value;
+        public void SetActive(bool value)
+        {
+            m_active = value;
+            Wake(true);
+        }
+
         public static GameObject Find(string name) => live.FirstOrDefault(go => !go.destroyed && go.name == name);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        // Awake runs at once, as in Unity.
+        // As in Unity, Awake runs at once on an object active in the hierarchy; on an inactive one it
+        // waits until the object becomes active (SetActive on it or a parent), then runs once.
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
             if (c is MonoBehaviour)
-                Messages.Send(c, "Awake", null);
+                m_asleep.Add(c);
+            Wake(false);
             return c;
+        }
+
+        private void Wake(bool a_children)
+        {
+            if (!activeInHierarchy)
+                return;
+            while (m_asleep.Count > 0)
+            {
+                Component c = m_asleep[0];
+                m_asleep.RemoveAt(0);
+                if (!c.destroyed)
+                    Messages.Send(c, "Awake", null);
+            }
+            for (int i = 0; a_children && i < transform.children.Count; i++)
+                transform.children[i].gameObject.Wake(true);
         }
 
         public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();

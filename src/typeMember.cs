@@ -1,0 +1,9 @@
+/// <summary>
+/// The body parts a chicken can change.
+/// </summary>
+public enum typeMember
+{
+	BEAK,
+	COMB,
+	PAWS
+}
