@@ -62,6 +62,8 @@ public class CFMain : MonoBehaviour
 			HttpRequests.getChickens((string a_chickens) =>
 			{
 				ChickenManager.Instance.SetChickens(a_chickens);
+				ChickenManager.Instance.LoadTournament();
+				SelectOpponent.Instance.ResetOpponents(GUIConstants.MenuType.Main);
 				m_authentified = true;
 				FlurryAppCircle.setUserId(MEProfile.UserID);
 				if (OnEnterApp != null)

@@ -65,10 +65,24 @@ public class Chicken
 	public Color BeakColor = Color.white;
 	public Color PawsColor = Color.white;
 	public Color EyesColor = Color.black;
+	public const int EVOLUTION_LEVEL = 10;
+	public int m_priceTrainIntelligence;
+	public int m_priceTrainPhysics;
+	// the screens the chicken has already seen
+	public List<NewMenu> m_seenMenus = new List<NewMenu>();
 	// the frames of the chicken's body parts
 	public int m_typeBeak;
 	public int m_typePaws;
 	public int m_typeComb;
+
+	/// <summary>
+	/// The screens a chicken sees a first time.
+	/// </summary>
+	public enum NewMenu
+	{
+		PILLS,
+		SEEDS
+	}
 
 	public Chicken(bool a_isMine)
 	{
@@ -90,6 +104,34 @@ public class Chicken
 	{
 		ChickenAccessory worn = m_wornAccessories.Find(a => a.m_type == a_type);
 		return worn != null ? worn.m_id : -1;
+	}
+
+	/// <summary>
+	/// The two trainings' prices in feathers, from the level.
+	/// </summary>
+	public void SetNotes()
+	{
+		m_priceTrainIntelligence = 50 + 25 * m_stats[ChickenStat.level];
+		m_priceTrainPhysics = 40 + 20 * m_stats[ChickenStat.level];
+	}
+
+	/// <summary>
+	/// Marks that screen as seen; true the first time (the chicken then needs saving).
+	/// </summary>
+	public bool SetNewMenu(NewMenu a_menu)
+	{
+		if (m_seenMenus.Contains(a_menu))
+			return false;
+		m_seenMenus.Add(a_menu);
+		return true;
+	}
+
+	/// <summary>
+	/// False for a chick that has reached the evolution level but not evolved yet.
+	/// </summary>
+	public bool HasAlreadyEvolved(ChickenDefines.CATEGORY a_category)
+	{
+		return a_category != ChickenDefines.CATEGORY.CHICK || m_stats[ChickenStat.level] < EVOLUTION_LEVEL;
 	}
 
 	public static string GetLevelTxt(Chicken a_chicken)
@@ -119,6 +161,8 @@ public class Chicken
 		BeakColor = ReadColor(a_node, "beakColor", BeakColor);
 		PawsColor = ReadColor(a_node, "pawsColor", PawsColor);
 		EyesColor = ReadColor(a_node, "eyesColor", EyesColor);
+		if (a_node.Attributes["seen"] != null)
+			m_seenMenus = new List<string>(a_node.Attributes["seen"].Value.Split(',')).FindAll(m => m != "").ConvertAll(m => (NewMenu)System.Enum.Parse(typeof(NewMenu), m));
 		m_wornAccessories.Clear();
 		foreach (XmlNode node in a_node.SelectNodes("accessory"))
 			m_wornAccessories.Add(new ChickenAccessory(node));
@@ -145,6 +189,7 @@ public class Chicken
 		a_writer.WriteAttributeString("beakColor", ColorText(BeakColor));
 		a_writer.WriteAttributeString("pawsColor", ColorText(PawsColor));
 		a_writer.WriteAttributeString("eyesColor", ColorText(EyesColor));
+		a_writer.WriteAttributeString("seen", string.Join(",", m_seenMenus));
 		foreach (ChickenAccessory accessory in m_wornAccessories)
 			accessory.generateXML(a_writer);
 		a_writer.WriteEndElement();

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Xml;
 using UnityEngine;
@@ -20,6 +22,17 @@ public class ChickenManager : MonoBehaviour
 	public int m_xpFactor = 1;
 	public int m_featherFactor = 1;
 	public int m_nbSlots = 2;
+
+	private const int EVALUATION_PER_LEVEL = 40;
+
+	/// <summary>
+	/// The tournament the player is in (null when none), its chickens by id, the player's chicken
+	/// in it and its announcement (shown once).
+	/// </summary>
+	public METournamentManager m_tournament;
+	private Dictionary<int, Chicken> m_tournamentChickens = new Dictionary<int, Chicken>();
+	private int m_tournamentChickenId = -1;
+	private string m_tournamentMessage;
 
 	public Chicken CurrentChicken
 	{
@@ -64,5 +77,115 @@ public class ChickenManager : MonoBehaviour
 		using (XmlWriter writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
 			CurrentChicken.generateXML(writer, -1);
 		HttpRequests.saveProfile(m_feathers, m_eggs, xml.ToString(), (string a_reply) => BEDebug.Log("[ChickenManager] profile saved"), (string a_error) => BEDebug.LogWarning("[ChickenManager] profile not saved: " + a_error));
+	}
+
+	public bool CanPayTraining(bool a_mind)
+	{
+		CurrentChicken.SetNotes();
+		return m_feathers >= (a_mind ? CurrentChicken.m_priceTrainIntelligence : CurrentChicken.m_priceTrainPhysics);
+	}
+
+	/// <summary>
+	/// Raises the current chicken to the level its evaluation reached, and saves it.
+	/// </summary>
+	public void CheckLvlUp()
+	{
+		int level = 1 + CurrentChicken.m_stats[ChickenStat.evaluation] / EVALUATION_PER_LEVEL;
+		if (level > CurrentChicken.m_stats[ChickenStat.level])
+		{
+			CurrentChicken.m_stats[ChickenStat.level] = level;
+			UpdateChickenProfile();
+		}
+	}
+
+	public void LoadTournament()
+	{
+		HttpRequests.getTournament(SetTournament, (string a_error) => BEDebug.LogWarning("[ChickenManager] no tournament: " + a_error));
+	}
+
+	/// <summary>
+	/// Builds the bracket of the server's tournament: its chickens in bracket order, the round
+	/// dates, the matches played, and the round the player watches.
+	/// </summary>
+	public void SetTournament(string a_xml)
+	{
+		m_tournament = null;
+		if (a_xml == "none")
+			return;
+		XmlElement root = MEData.LoadXML(a_xml).DocumentElement;
+		METournamentManager tournament = new METournamentManager();
+		tournament.LockNbParticipants(int.Parse(root.GetAttribute("size")));
+		tournament.SetTournamentMatches(int.Parse(root.GetAttribute("id")));
+		m_tournamentChickens.Clear();
+		List<int> ids = new List<int>();
+		foreach (XmlElement node in root.SelectNodes("chicken"))
+		{
+			Chicken chicken = new Chicken(false);
+			chicken.SetFromXmlNode(node);
+			int id = chicken.m_stats[ChickenStat.id];
+			m_tournamentChickens[id] = chicken;
+			ids.Add(id);
+			if (node.GetAttribute("owner") == MEProfile.UserID)
+				m_tournamentChickenId = id;
+		}
+		for (int i = 0; i + 1 < ids.Count; i += 2)
+			tournament.LockMatch(ids[i], ids[i + 1]);
+		foreach (XmlElement round in root.SelectNodes("round"))
+			tournament.SetRoundsDate(int.Parse(round.GetAttribute("number")), ReadDate(round.GetAttribute("date")));
+		int matchId = 0;
+		foreach (XmlElement match in root.SelectNodes("match"))
+			tournament.EndMatch(int.Parse(match.GetAttribute("winner")), ++matchId);
+		tournament.SetLastRoundToWatch(ReadDate(root.GetAttribute("lastRound")).ToLocalTime(), m_tournamentChickenId);
+		m_tournamentMessage = root.GetAttribute("message");
+		m_tournament = tournament;
+	}
+
+	private static DateTime ReadDate(string a_date)
+	{
+		return DateTime.Parse(a_date, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+	}
+
+	/// <summary>
+	/// The first or second fighter of a match (round and position from 1), null when unknown yet.
+	/// </summary>
+	public Chicken getTournamentChallenger(int a_round, int a_pos, bool a_first)
+	{
+		TournamentMatch match = m_tournament != null ? m_tournament.GetMatchInfos(a_round, a_pos) : null;
+		int id = match == null ? -1 : a_first ? match.m_firstP_id : match.m_secondP_id;
+		return id != -1 ? m_tournamentChickens[id] : null;
+	}
+
+	/// <summary>
+	/// The tournament's announcement, until the player has left the tournament page once.
+	/// </summary>
+	public string getTournamentInfos()
+	{
+		return m_tournament != null ? m_tournamentMessage : null;
+	}
+
+	public bool IsPlayerOutOfTournament()
+	{
+		return m_tournament == null || m_tournament.PlayerIsOut;
+	}
+
+	public void QuitTournament()
+	{
+		m_tournament = null;
+		HttpRequests.quitTournament((string a_reply) => BEDebug.Log("[ChickenManager] left the tournament"), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
+	}
+
+	public void QuitTournamentPage()
+	{
+		m_tournamentMessage = null;
+	}
+
+	public bool CanWatchLastTournamentMatch()
+	{
+		return m_tournament != null && m_tournament.m_lastRound > 0;
+	}
+
+	public void SeeLastMatch()
+	{
+		HttpRequests.getLastTournamentFight((string a_fight) => BEDebug.Log("[ChickenManager] last match: " + a_fight), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
 	}
 }

@@ -72,6 +72,13 @@ public class GUIButton : MonoBehaviour
 		return Visible && (m_isEnabled == null || m_isEnabled(this));
 	}
 
+	// the check callback runs every frame, as it may change the button
+	void Update()
+	{
+		if (m_isEnabled != null)
+			m_isEnabled(this);
+	}
+
 	void OnMouseUpAsButton()
 	{
 		if (!IsEnabled() || !MEMenu.IsReady)

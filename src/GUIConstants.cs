@@ -12,6 +12,7 @@ public static class GUIConstants
 		Bonus,
 		Training,
 		SeedsWindow,
+		PillsWindow,
 		FighterSelection,
 		WeaponSelection,
 		Evolution,

@@ -20,7 +20,12 @@ public class GUIManager : MonoBehaviour
 	private static Dictionary<GUIConstants.MenuType, Type> s_screens = new Dictionary<GUIConstants.MenuType, Type>
 	{
 		{ GUIConstants.MenuType.Title, typeof(MenuTitle) },
-		{ GUIConstants.MenuType.Bonus, typeof(MenuFreeMoney) }
+		{ GUIConstants.MenuType.Bonus, typeof(MenuFreeMoney) },
+		{ GUIConstants.MenuType.Training, typeof(MenuTraining) },
+		{ GUIConstants.MenuType.SeedsWindow, typeof(MenuSeedsPills) },
+		{ GUIConstants.MenuType.PillsWindow, typeof(MenuSeedsPills) },
+		{ GUIConstants.MenuType.FighterSelection, typeof(MenuFighterSelection) },
+		{ GUIConstants.MenuType.Tournament, typeof(MenuTournament) }
 	};
 
 	private static Dictionary<GUIConstants.HudType, Type> s_huds = new Dictionary<GUIConstants.HudType, Type>();

@@ -29,6 +29,21 @@ public static class HttpRequests
 		Send("getPacks", a_onOk, null);
 	}
 
+	public static void getTournament(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getTournament", a_onOk, a_onError);
+	}
+
+	public static void quitTournament(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("quitTournament", a_onOk, a_onError);
+	}
+
+	public static void getLastTournamentFight(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getLastTournamentFight", a_onOk, a_onError);
+	}
+
 	private static void Send(string a_action, Action<string> a_onOk, Action<string> a_onError, params string[] a_fields)
 	{
 		WWWForm form = new WWWForm();

@@ -240,6 +240,9 @@ public class MenuFighterSelection : MenuBase
                 InitOpponentPreview(2, _button.GetMovieClip());
                 _button.LockState = "on";
                 break;
+            case BTN_REFRESH_OPPONENT:
+                _button.SetCallBack(OnBtnRefreshOpponent, OnCheckBtnRefreshOpponent);
+                break;
         }
     }
 

@@ -77,7 +77,7 @@ public class MenuSeedsPills : MenuBase
 
         // Only SeedsWindow shows seeds, on moral. Any other menu type built on this class falls
         // through to pills on stamina.
-        if (m_interfaceID == GUIConstants.MenuType.SeedsWindow)
+        if (m_interfaceID == (int)GUIConstants.MenuType.SeedsWindow)
         {
             ChickenPillManager.Instance.DisplayDopingOfType(ChickenStat.moral, DopeType.SEEDS);
             m_typeShow = DopeType.SEEDS;

@@ -96,8 +96,8 @@ public class MenuTraining : MenuBase
             case BTN_TRAIN_MIND:
 
                 _button.SetCallBack(OnTrainMind);
-                // OnCheckTraining passes this parameter unchanged to CanPayTraining.
-                _button.SetParam(false);
+                // OnCheckTraining passes this parameter unchanged to CanPayTraining(mind).
+                _button.SetParam(true);
 
                 break;
 
@@ -105,7 +105,7 @@ public class MenuTraining : MenuBase
             case BTN_TRAIN_PHYSYC:
 
                 _button.SetCallBack(OnTrainPhysic);
-                _button.SetParam(true);
+                _button.SetParam(false);
 
                 break;
         }

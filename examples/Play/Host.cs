@@ -106,6 +106,12 @@ public static class Host
 	{
 		if (!a_clip.gameObject.activeSelf)
 			return;
+		UMovieClip model = a_clip.GetComponent<ChickenViewer>() != null ? a_clip.GetComponentInChildren<UMovieClip>() : null;
+		if (a_clip.GetComponent<ChickenViewer>() != null)
+		{
+			a_text.WriteLine(new string(' ', 2 * a_depth) + "(chicken " + a_clip.name + (model != null ? " " + model.name + " [" + model.CurrentStateName + "]" : "") + ")");
+			return;
+		}
 		UMovieClip clip = a_clip.GetComponent<UMovieClip>();
 		GUIButton button = a_clip.GetComponent<GUIButton>();
 		string line = new string(' ', 2 * a_depth) + a_clip.name;
@@ -115,6 +121,8 @@ public static class Host
 			line += " \"" + clip.Text + "\"";
 		if (button != null && button.IsGrey)
 			line += " (grey)";
+		if (button != null && !button.IsEnabled())
+			line += " (disabled)";
 		a_text.WriteLine(line);
 		for (int i = 0; i < a_clip.childCount; i++)
 			ShowClip(a_clip.GetChild(i), a_depth + 1, a_text);

@@ -44,10 +44,9 @@ public class LoginTests : ServerTest
 	public void MoneyAndTheChickenAreSavedOnTheServer()
 	{
 		SignIn();
-		ChickenManager.AddLowMoney(-300);
 		ChickenManager.Instance.CurrentChicken.m_stats[ChickenStat.strength] += 5;
 		int strength = ChickenManager.Instance.CurrentChicken.m_stats[ChickenStat.strength];
-		ChickenManager.Instance.UpdateChickenProfile();
+		ChickenManager.AddLowMoney(-300);
 		Assert.Equal(4700, ChickenManager.Instance.m_feathers);
 		Engine.FramesUntil(() => false, 20, 5);
 
