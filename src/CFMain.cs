@@ -26,6 +26,8 @@ public class CFMain : MonoBehaviour
 		new GameObject("LoadingManager").AddComponent<LoadingManager>();
 		new GameObject("ChickenManager").AddComponent<ChickenManager>();
 		new GameObject("ChickenPayment").AddComponent<ChickenPayment>();
+		new GameObject("MenuManager").AddComponent<MenuManager>();
+		new GameObject("ChickenFight").AddComponent<ChickenFight>();
 		MEMenu.Check().m_startPage = m_startMenu.ToString();
 		// MEAds as its prefab: profiles and the Tapjoy manager prefab set before its Awake
 		GameObject ads = new GameObject("MEAds");

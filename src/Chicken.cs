@@ -68,6 +68,8 @@ public class Chicken
 	public const int EVOLUTION_LEVEL = 10;
 	public int m_priceTrainIntelligence;
 	public int m_priceTrainPhysics;
+	// the ids of the chicken's abilities (Resources/data/abilities.xml)
+	public List<int> m_abilityIds = new List<int>();
 	// the screens the chicken has already seen
 	public List<NewMenu> m_seenMenus = new List<NewMenu>();
 	// the frames of the chicken's body parts
@@ -161,6 +163,8 @@ public class Chicken
 		BeakColor = ReadColor(a_node, "beakColor", BeakColor);
 		PawsColor = ReadColor(a_node, "pawsColor", PawsColor);
 		EyesColor = ReadColor(a_node, "eyesColor", EyesColor);
+		if (a_node.Attributes["abilities"] != null)
+			m_abilityIds = new List<string>(a_node.Attributes["abilities"].Value.Split(',')).FindAll(a => a != "").ConvertAll(int.Parse);
 		if (a_node.Attributes["seen"] != null)
 			m_seenMenus = new List<string>(a_node.Attributes["seen"].Value.Split(',')).FindAll(m => m != "").ConvertAll(m => (NewMenu)System.Enum.Parse(typeof(NewMenu), m));
 		m_wornAccessories.Clear();
@@ -190,6 +194,7 @@ public class Chicken
 		a_writer.WriteAttributeString("pawsColor", ColorText(PawsColor));
 		a_writer.WriteAttributeString("eyesColor", ColorText(EyesColor));
 		a_writer.WriteAttributeString("seen", string.Join(",", m_seenMenus));
+		a_writer.WriteAttributeString("abilities", string.Join(",", m_abilityIds));
 		foreach (ChickenAccessory accessory in m_wornAccessories)
 			accessory.generateXML(a_writer);
 		a_writer.WriteEndElement();

@@ -24,6 +24,7 @@ public class ChickenManager : MonoBehaviour
 	public int m_nbSlots = 2;
 
 	private const int EVALUATION_PER_LEVEL = 40;
+	private const int FIGHT_FATIGUE = 20;
 
 	/// <summary>
 	/// The tournament the player is in (null when none), its chickens by id, the player's chicken
@@ -184,8 +185,21 @@ public class ChickenManager : MonoBehaviour
 		return m_tournament != null && m_tournament.m_lastRound > 0;
 	}
 
+	/// <summary>
+	/// Replays the player's last tournament match.
+	/// </summary>
 	public void SeeLastMatch()
 	{
-		HttpRequests.getLastTournamentFight((string a_fight) => BEDebug.Log("[ChickenManager] last match: " + a_fight), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
+		HttpRequests.getLastTournamentFight((string a_fight) => ChickenFight.Instance.StartFight(MEData.LoadXML(a_fight)), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
+	}
+
+	/// <summary>
+	/// A fight tires the current chicken; a_save saves it (the server has counted the friends' fights).
+	/// </summary>
+	public void ParticipateFight(bool a_save)
+	{
+		CurrentChicken.m_stats[ChickenStat.fatigue] = Math.Min(100, CurrentChicken.m_stats[ChickenStat.fatigue] + FIGHT_FATIGUE);
+		if (a_save)
+			UpdateChickenProfile();
 	}
 }

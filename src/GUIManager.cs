@@ -25,10 +25,14 @@ public class GUIManager : MonoBehaviour
 		{ GUIConstants.MenuType.SeedsWindow, typeof(MenuSeedsPills) },
 		{ GUIConstants.MenuType.PillsWindow, typeof(MenuSeedsPills) },
 		{ GUIConstants.MenuType.FighterSelection, typeof(MenuFighterSelection) },
-		{ GUIConstants.MenuType.Tournament, typeof(MenuTournament) }
+		{ GUIConstants.MenuType.Tournament, typeof(MenuTournament) },
+		{ GUIConstants.MenuType.FightingPage, typeof(MenuFightingPage) }
 	};
 
-	private static Dictionary<GUIConstants.HudType, Type> s_huds = new Dictionary<GUIConstants.HudType, Type>();
+	private static Dictionary<GUIConstants.HudType, Type> s_huds = new Dictionary<GUIConstants.HudType, Type>
+	{
+		{ GUIConstants.HudType.Fight, typeof(HudFight) }
+	};
 
 	public static GUIManager Instance;
 
@@ -191,6 +195,12 @@ public class GUIManager : MonoBehaviour
 		opened.Open();
 		Instance.m_huds[a_type] = opened;
 		return opened;
+	}
+
+	public static InterfaceBase GetHud(GUIConstants.HudType a_type)
+	{
+		InterfaceBase hud;
+		return Instance.m_huds.TryGetValue(a_type, out hud) ? hud : null;
 	}
 
 	public static void CloseHud(GUIConstants.HudType a_type)

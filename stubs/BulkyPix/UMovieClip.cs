@@ -147,7 +147,3 @@ namespace BulkyPix.Unity
 		public Color Color = Color.white;
 	}
 }
-
-namespace BulkyPix.Common
-{
-}

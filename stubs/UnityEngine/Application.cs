@@ -34,6 +34,9 @@ namespace UnityEngine
         public static bool isWebPlayer => false;
         public static RuntimePlatform platform => RuntimePlatform.Android;
 
+        // Raw files read with WWW("file://…"); here the same folder as Resources.
+        public static string streamingAssetsPath => Engine.ResourcesRoot;
+
         public static void ExternalCall(string functionName, params object[] args) =>
             ExternalCalls.Add(functionName + "(" + string.Join(", ", args ?? new object[0]) + ")");
 

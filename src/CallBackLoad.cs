@@ -1,0 +1,1 @@
+public delegate void CallBackLoad(ObjectLoader a_loader);
