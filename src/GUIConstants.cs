@@ -22,7 +22,12 @@ public static class GUIConstants
 		GiftPage,
 		MiniGame_1,
 		MiniGame_2,
-		AppStore
+		AppStore,
+		// the IMGUI pages
+		BTSelection,
+		ChickenBTChallenge,
+		FriendsList,
+		GiftList
 	}
 
 	public enum PopupType

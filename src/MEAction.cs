@@ -13,21 +13,30 @@ public class MEAction
 	private readonly List<object> m_paramValues = new List<object>();
 
 	/// <summary>
-	/// The first method of that name (any access, instance or static) on the component's type;
-	/// null for no name or when there is none.
+	/// A method of that name (any access, instance or static) on the component's type, called with
+	/// a_arg when one is given (converted to its parameter's type): the overload taking as many
+	/// parameters, else the first; null for no name or when there is none.
 	/// </summary>
-	public static MEAction Bind(Component a_component, string a_methodName)
+	public static MEAction Bind(Component a_component, string a_methodName, string a_arg = null)
 	{
 		if (string.IsNullOrEmpty(a_methodName))
 			return null;
 		const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-		MethodInfo method = a_component == null ? null : Array.Find(a_component.GetType().GetMethods(flags), (MethodInfo m) => m.Name == a_methodName);
+		MethodInfo[] methods = a_component == null ? new MethodInfo[0] : Array.FindAll(a_component.GetType().GetMethods(flags), (MethodInfo m) => m.Name == a_methodName);
+		int nbParams = a_arg != null ? 1 : 0;
+		MethodInfo method = Array.Find(methods, (MethodInfo m) => m.GetParameters().Length == nbParams) ?? (methods.Length > 0 ? methods[0] : null);
 		if (method == null)
 		{
 			BEDebug.LogWarning("[MEAction] No method " + a_methodName + " on " + (a_component == null ? "null" : a_component.GetType().Name));
 			return null;
 		}
-		return new MEAction { component = a_component, method = method };
+		MEAction action = new MEAction { component = a_component, method = method };
+		if (a_arg != null)
+		{
+			Type type = method.GetParameters()[0].ParameterType;
+			action.AddParamValue(type, type.IsEnum ? Enum.Parse(type, a_arg) : Convert.ChangeType(a_arg, type, System.Globalization.CultureInfo.InvariantCulture));
+		}
+		return action;
 	}
 
 	public void AddParamValue(Type a_type, object a_value)

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One element of an MEPage: a rect and what it does, through methods bound on the page's
-/// components: m_draw (Rect M(Rect)), m_button (void M()) and m_visible (bool M()).
+/// components: m_draw (Rect M(Rect)), m_image (Texture2D M(), drawn in the rect), m_button
+/// (void M()) and m_visible (bool M()).
 /// </summary>
 public class MEGUIElement
 {
@@ -10,6 +11,7 @@ public class MEGUIElement
 	public Rect rect;
 	public string m_text = "";
 	public MEAction m_draw;
+	public MEAction m_image;
 	public MEAction m_button;
 	public MEAction m_visible;
 
@@ -22,6 +24,10 @@ public class MEGUIElement
 			object drawn = m_draw.ExecuteMethod(rect);
 			if (drawn is Rect)
 				rect = (Rect)drawn;
+		}
+		else if (m_image != null)
+		{
+			GUI.DrawTexture(rect, (Texture)m_image.ExecuteMethod());
 		}
 		else if (m_button != null)
 		{

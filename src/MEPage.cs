@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// An IMGUI page of MEMenu: a child of the MEMenu object, named after the page. Its view,
 /// Resources/pages/&lt;name&gt;.xml, gives its title, fade, input lock, entry method and elements;
-/// methods are bound to components on the page's own GameObject.
+/// methods are bound to components on the page's own GameObject, else on the menu's (a controller
+/// shared by several pages); an element's "arg" is passed to its button and visibility methods.
 /// </summary>
 public class MEPage : MonoBehaviour
 {
@@ -67,9 +68,11 @@ public class MEPage : MonoBehaviour
 				float[] r = Array.ConvertAll(node.GetAttribute("rect").Split(','), (string v) => float.Parse(v, CultureInfo.InvariantCulture));
 				element.rect = new Rect(r[0], r[1], r[2], r[3]);
 			}
+			string arg = node.HasAttribute("arg") ? node.GetAttribute("arg") : null;
 			element.m_draw = MEAction.Bind(component, node.GetAttribute("draw"));
-			element.m_button = MEAction.Bind(component, node.GetAttribute("button"));
-			element.m_visible = MEAction.Bind(component, node.GetAttribute("visible"));
+			element.m_image = MEAction.Bind(component, node.GetAttribute("image"));
+			element.m_button = MEAction.Bind(component, node.GetAttribute("button"), arg);
+			element.m_visible = MEAction.Bind(component, node.GetAttribute("visible"), arg);
 			m_elementsList.Add(element);
 		}
 	}
@@ -79,6 +82,8 @@ public class MEPage : MonoBehaviour
 		if (string.IsNullOrEmpty(a_typeName))
 			return null;
 		MonoBehaviour found = Array.Find(GetComponents<MonoBehaviour>(), (MonoBehaviour b) => b.GetType().Name == a_typeName);
+		if (found == null && transform.parent != null)
+			found = Array.Find(transform.parent.GetComponents<MonoBehaviour>(), (MonoBehaviour b) => b.GetType().Name == a_typeName);
 		if (found == null)
 			BEDebug.LogWarning("[MEPage] " + name + ": no component " + a_typeName);
 		return found;

@@ -144,6 +144,7 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text) => GUIRecord.Button(text, position);
         public static void Label(Rect position, string text) => GUIRecord.Add("label", text, position);
+        public static void DrawTexture(Rect position, Texture image) => GUIRecord.Add("image", image != null ? image.name : "", position);
     }
 
     public class GUILayout
