@@ -222,6 +222,7 @@ public class BluetoothFight : MonoBehaviour
                     if (m_friendsChicken != null && m_game_state == BTFIGHT_GAMESTATE_t.WAITING)
                     {
                         m_game_state = BTFIGHT_GAMESTATE_t.ACCEPTED;
+                        MEMenu.RemovePopup(UTextManager.GetText("txt__Loading"), true);
                         BEDebug.Log("BluetoothFight : acceptFight Command IN - " + m_friendsChicken.ToString(), true);
                         XmlDocument fight = ChickenFight.Instance.GenerateFight(ChickenManager.Instance.CurrentChicken, ChickenManager.Instance.Opponent, true, m_game == BTFIGHT_GAME_t.DEATH_FIGHT ? FightType.THREE_FIGHTS : FightType.ONE_FIGHT);
                         SelectOpponent.Instance.m_currentFightType = FightType.BLUETOOTH;
@@ -479,7 +480,7 @@ public class BluetoothFight : MonoBehaviour
 			m_game_state = BTFIGHT_GAMESTATE_t.WAITING;
 			MEMenu.AddPopup(UTextManager.GetText("txt__Loading"),
 				UTextManager.GetText("txt__Message_Challenge_BT_Send"), MEPopupType.Load);
-            BluetoothAndroid.Instance.sendMessage("acceptDeathFight");			
+            BluetoothAndroid.Instance.sendMessage("deathFight");			
 		}
 	}
 
@@ -493,7 +494,7 @@ public class BluetoothFight : MonoBehaviour
             BEDebug.Log("BluetoothFight : challengeOnFriendFight - IN ", true);            
 			m_game = BTFIGHT_GAME_t.FRIEND_FIGHT;
 			m_game_state = BTFIGHT_GAMESTATE_t.WAITING;
-            BluetoothAndroid.Instance.sendMessage("acceptFight");	
+            BluetoothAndroid.Instance.sendMessage("friendFight");	
 		}
 	}
 	

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -29,6 +30,17 @@ public class CFMain : MonoBehaviour
 		new GameObject("MenuManager").AddComponent<MenuManager>();
 		new GameObject("ChickenFight").AddComponent<ChickenFight>();
 		MEMenu.Check().m_startPage = m_startMenu.ToString();
+		// the friends pages share FriendsManager, on the menu; Facebook knows this device's user
+		MEMenu.Check().gameObject.AddComponent<FriendsManager>();
+		MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.FriendsList.ToString());
+		MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.GiftList.ToString());
+		BulkyFacebook.Instance.Configure(FacebookUser(MEngine.Instance.GetSetting("fb_user", string.Empty)), new List<string>(MEngine.Instance.GetSetting("fb_friends", string.Empty).Split(',')).FindAll(f => f != string.Empty).ConvertAll(FacebookUser));
+		// the Bluetooth pages share BluetoothFight, on the menu; the radio knows this phone's name and
+		// port and the phones it finds ("name@127.0.0.1:port" list)
+		BluetoothFight bluetooth = MEMenu.Check().gameObject.AddComponent<BluetoothFight>();
+		bluetooth.m_selection = MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.BTSelection.ToString());
+		bluetooth.m_challenge = MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.ChickenBTChallenge.ToString());
+		BluetoothAndroid.Instance.Configure(MEngine.Instance.GetSetting("bt_name", "Phone"), int.Parse(MEngine.Instance.GetSetting("bt_port", "0")), new List<string>(MEngine.Instance.GetSetting("bt_peers", string.Empty).Split(',')).FindAll(p => p.Contains("@")).ConvertAll(p => new BTAndroidDevice { m_name = p.Split('@')[0].Trim(), m_address = p.Split('@')[1].Trim() }));
 		// MEAds as its prefab: profiles and the Tapjoy manager prefab set before its Awake
 		GameObject ads = new GameObject("MEAds");
 		ads.SetActive(false);
@@ -40,6 +52,24 @@ public class CFMain : MonoBehaviour
 		meAds.m_prefabAndroidTapjoyManager.SetActive(false);
 		meAds.m_prefabAndroidTapjoyManager.AddComponent<TapjoyAndroidManager>();
 		ads.SetActive(true);
+	}
+
+	// a Facebook user written "id:name" in the settings
+	private static MEFacebookFriend FacebookUser(string a_setting)
+	{
+		string[] fields = a_setting.Split(':');
+		return a_setting == string.Empty ? null : new MEFacebookFriend { id = fields[0], name = fields[fields.Length - 1] };
+	}
+
+	/// <summary>
+	/// Links the signed-in account to the Facebook user (a_relink: even when already linked).
+	/// </summary>
+	public void BulkyAssociateCurrentAccount(bool a_relink)
+	{
+		string fid = BulkyFacebook.Instance.myUser.id;
+		if (MEProfile.FacebookID != "-1" && !a_relink)
+			return;
+		HttpRequests.AssociateAuthFB(fid, (string a_reply) => MEProfile.FacebookID = fid, (string a_error) => MEMenu.AddPopup(UTextManager.GetText("txt__Error"), a_error, MEPopupType.Alert));
 	}
 
 	public bool isAuthentified()
@@ -65,6 +95,7 @@ public class CFMain : MonoBehaviour
 			{
 				ChickenManager.Instance.SetChickens(a_chickens);
 				ChickenManager.Instance.LoadTournament();
+				ChickenManager.Instance.LoadInventory();
 				SelectOpponent.Instance.ResetOpponents(GUIConstants.MenuType.Main);
 				m_authentified = true;
 				FlurryAppCircle.setUserId(MEProfile.UserID);

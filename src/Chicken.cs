@@ -94,6 +94,11 @@ public class Chicken
 		ResetBuffs();
 	}
 
+	public int ID
+	{
+		get { return m_stats[ChickenStat.id]; }
+	}
+
 	public ChickenAccessory actualWeapon
 	{
 		get { return m_wornAccessories.Find(a => a.m_type == typeAccessory.WEAPON); }

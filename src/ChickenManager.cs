@@ -35,6 +35,11 @@ public class ChickenManager : MonoBehaviour
 	private int m_tournamentChickenId = -1;
 	private string m_tournamentMessage;
 
+	/// <summary>
+	/// The accessories the player owns and does not wear.
+	/// </summary>
+	public List<ChickenAccessory> m_inventory = new List<ChickenAccessory>();
+
 	public Chicken CurrentChicken
 	{
 		get { return m_ChickenPlayer; }
@@ -60,6 +65,21 @@ public class ChickenManager : MonoBehaviour
 			m_chickens.Add(chicken);
 		}
 		m_ChickenPlayer = m_chickens.Count > 0 ? m_chickens[0] : null;
+	}
+
+	public void LoadInventory()
+	{
+		HttpRequests.getInventory((string a_xml) =>
+		{
+			m_inventory.Clear();
+			foreach (XmlNode node in MEData.LoadXML(a_xml).DocumentElement.ChildNodes)
+				m_inventory.Add(new ChickenAccessory(node));
+		}, (string a_error) => BEDebug.LogWarning("[ChickenManager] no inventory: " + a_error));
+	}
+
+	public void RemoveOneAccessory(int a_accessoryId)
+	{
+		m_inventory.RemoveAt(m_inventory.FindIndex(a => a.m_id == a_accessoryId));
 	}
 
 	public static void AddLowMoney(int a_amount, bool a_save = true)

@@ -476,7 +476,8 @@ public class FriendsManager : MonoBehaviour
 	
 	public void InviteFacebookFriend(FriendsDatas _friend)
 	{
-		BEDebug.Log("TODO => invitation facebook" );
+		BEDebug.Log("invitation facebook " + _friend.m_fid );
+		BulkyFacebook.Instance.InviteFriends();
 	}
 	
 	public void onInvitationFriend( bool a_answer )

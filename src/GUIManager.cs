@@ -26,7 +26,9 @@ public class GUIManager : MonoBehaviour
 		{ GUIConstants.MenuType.PillsWindow, typeof(MenuSeedsPills) },
 		{ GUIConstants.MenuType.FighterSelection, typeof(MenuFighterSelection) },
 		{ GUIConstants.MenuType.Tournament, typeof(MenuTournament) },
-		{ GUIConstants.MenuType.FightingPage, typeof(MenuFightingPage) }
+		{ GUIConstants.MenuType.FightingPage, typeof(MenuFightingPage) },
+		{ GUIConstants.MenuType.FriendsPage, typeof(MenuFriendsFacebook) },
+		{ GUIConstants.MenuType.GiftPage, typeof(MenuFriendsFacebook) }
 	};
 
 	private static Dictionary<GUIConstants.HudType, Type> s_huds = new Dictionary<GUIConstants.HudType, Type>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -42,6 +43,76 @@ public static class HttpRequests
 	public static void getLastTournamentFight(Action<string> a_onOk, Action<string> a_onError)
 	{
 		Send("getLastTournamentFight", a_onOk, a_onError);
+	}
+
+	public static void getInventory(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getInventory", a_onOk, a_onError);
+	}
+
+	public static void getNormalFriendsChickens(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getNormalFriendsChickens", a_onOk, a_onError);
+	}
+
+	public static void getFBFriendsChickens(List<MEFacebookFriend> a_friends, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getFBFriendsChickens", a_onOk, a_onError, "fids", string.Join(",", a_friends.ConvertAll(f => f.id)));
+	}
+
+	public static void AssociateAuthFB(string a_fid, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("AssociateAuthFB", a_onOk, a_onError, "fid", a_fid);
+	}
+
+	public static void getInvitations(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getInvitations", a_onOk, a_onError);
+	}
+
+	public static void getSendedInvitations(Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("getSendedInvitations", a_onOk, a_onError);
+	}
+
+	public static void answerInvitations(string a_friendUid, bool a_accept, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("answerInvitations", a_onOk, a_onError, "friend", a_friendUid, "accept", a_accept ? "1" : "0");
+	}
+
+	public static void inviteFriend(string a_nickname, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("inviteFriend", a_onOk, a_onError, "nickname", a_nickname);
+	}
+
+	public static void cancelInvitations(string a_friendUid, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("cancelInvitations", a_onOk, a_onError, "friend", a_friendUid);
+	}
+
+	public static void removeFriend(string a_friendUid, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("removeFriend", a_onOk, a_onError, "friend", a_friendUid);
+	}
+
+	public static void giveGiftToFriend(string a_friendUid, int a_accessoryId, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send("giveGiftToFriend", a_onOk, a_onError, "friend", a_friendUid, "accessory", a_accessoryId.ToString());
+	}
+
+	public static void fight(int a_myChickenId, List<int> a_weaponIds, int a_friendUid, int a_friendChickenId, Action<string> a_onOk, Action<string> a_onError)
+	{
+		SendFight("fight", a_myChickenId, a_weaponIds, a_friendUid, a_friendChickenId, a_onOk, a_onError);
+	}
+
+	public static void deathFight(int a_myChickenId, List<int> a_weaponIds, int a_friendUid, int a_friendChickenId, Action<string> a_onOk, Action<string> a_onError)
+	{
+		SendFight("deathFight", a_myChickenId, a_weaponIds, a_friendUid, a_friendChickenId, a_onOk, a_onError);
+	}
+
+	private static void SendFight(string a_action, int a_myChickenId, List<int> a_weaponIds, int a_friendUid, int a_friendChickenId, Action<string> a_onOk, Action<string> a_onError)
+	{
+		Send(a_action, a_onOk, a_onError, "myChicken", a_myChickenId.ToString(), "weapons", string.Join(",", a_weaponIds), "friend", a_friendUid.ToString(), "friendChicken", a_friendChickenId.ToString());
 	}
 
 	private static void Send(string a_action, Action<string> a_onOk, Action<string> a_onError, params string[] a_fields)

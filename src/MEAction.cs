@@ -31,7 +31,7 @@ public class MEAction
 			return null;
 		}
 		MEAction action = new MEAction { component = a_component, method = method };
-		if (a_arg != null)
+		if (a_arg != null && method.GetParameters().Length > 0)
 		{
 			Type type = method.GetParameters()[0].ParameterType;
 			action.AddParamValue(type, type.IsEnum ? Enum.Parse(type, a_arg) : Convert.ChangeType(a_arg, type, System.Globalization.CultureInfo.InvariantCulture));

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// An IMGUI page of MEMenu: a child of the MEMenu object, named after the page. Its view,
-/// Resources/pages/&lt;name&gt;.xml, gives its title, fade, input lock, entry method and elements;
+/// Resources/pages/&lt;name&gt;.xml, gives its title, fade, input lock, the popup types it allows,
+/// entry method and elements;
 /// methods are bound to components on the page's own GameObject, else on the menu's (a controller
 /// shared by several pages); an element's "arg" is passed to its button and visibility methods.
 /// </summary>
@@ -21,6 +22,8 @@ public class MEPage : MonoBehaviour
 	public float m_fadeDuration = 0.5f;
 
 	private MEAction m_enter;
+	// the popup types the page's buttons need, allowed while it is shown
+	private MEPopupType[] m_allowedPopups = new MEPopupType[0];
 	private bool m_shown;
 	private Fade m_fading = Fade.None;
 	private bool m_notifyFadeOut;
@@ -55,6 +58,8 @@ public class MEPage : MonoBehaviour
 		m_title = root.GetAttribute("title");
 		m_fade = root.GetAttribute("fade") == "1";
 		m_lockInput = root.GetAttribute("lockInput") == "1";
+		if (root.HasAttribute("allow"))
+			m_allowedPopups = Array.ConvertAll(root.GetAttribute("allow").Split(','), (string t) => (MEPopupType)Enum.Parse(typeof(MEPopupType), t));
 		Component pageComponent = FindComponent(root.GetAttribute("component"));
 		m_enter = MEAction.Bind(pageComponent, root.GetAttribute("enter"));
 		foreach (XmlElement node in root.SelectNodes("element"))
@@ -97,6 +102,8 @@ public class MEPage : MonoBehaviour
 		m_shown = true;
 		m_fading = MEMenu.Status == MENU_STATUS_t.FADEIN ? Fade.In : Fade.None;
 		m_fadeStart = Time.time;
+		foreach (MEPopupType type in m_allowedPopups)
+			MEMenu.AllowPopUpType(type);
 		if (m_enter != null)
 			m_enter.ExecuteMethod();
 	}

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The engine's settings, read from the plain file Resources/settings.txt ("key=value" lines):
-/// the server environment, the game server's address on this machine, the device type and its ads.
+/// The engine's settings, read from the plain file Resources/settings.txt ("key=value" lines), then
+/// from the file of a "-settings <path>" argument: the server environment, the game server's address
+/// on this machine, the device type and its ads.
 /// </summary>
 public class MEngine
 {
@@ -37,6 +38,19 @@ public class MEngine
 	private MEngine()
 	{
 		m_settings = Utils.ReadTable("settings");
+		// "-settings <path>" on the command line: that file's "key=value" lines override these (a
+		// player started with its own settings, e.g. two phones on one machine)
+		string[] args = System.Environment.GetCommandLineArgs();
+		int at = System.Array.IndexOf(args, "-settings");
+		if (at >= 0 && at + 1 < args.Length)
+		{
+			foreach (string line in System.IO.File.ReadAllLines(args[at + 1]))
+			{
+				int separator = line.IndexOf('=');
+				if (separator > 0 && !line.StartsWith("#"))
+					m_settings[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim();
+			}
+		}
 		m_ServerEnv = (ServerEnv)System.Enum.Parse(typeof(ServerEnv), GetSetting("server_env", "DEV"));
 		m_serverUrl = GetSetting("server_url", "http://127.0.0.1:8080/");
 	}

@@ -38,6 +38,7 @@ public class SousMenuCompetence
 	public void SetChicken(Chicken a_chicken)
 	{
 		m_chicken = a_chicken;
+		Refresh();
 	}
 
 	public void Refresh()

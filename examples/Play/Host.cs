@@ -73,7 +73,7 @@ public static class Host
 	{
 		foreach (GameObject root in Enumerable.Reverse(Engine.Roots()))
 		{
-			GUIButton button = root.GetComponentsInChildren<GUIButton>().FirstOrDefault(b => b.buttonName == a_name);
+			GUIButton button = root.GetComponentsInChildren<GUIButton>().FirstOrDefault(b => (b.buttonName ?? b.name) == a_name);
 			if (button != null)
 			{
 				button.gameObject.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);

@@ -39,7 +39,7 @@ public abstract class GameTest : EngineTest
 	/// </summary>
 	protected static void Tap(string a_name, Component a_under = null)
 	{
-		GUIButton button = (a_under ?? (Component)Screen()).GetComponentsInChildren<GUIButton>().First(b => b.buttonName == a_name);
+		GUIButton button = (a_under ?? (Component)Screen()).GetComponentsInChildren<GUIButton>().First(b => (b.buttonName ?? b.name) == a_name);
 		button.gameObject.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 		Engine.Frames(Host.SETTLE_FRAMES);
 	}

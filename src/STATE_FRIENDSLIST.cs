@@ -1,0 +1,6 @@
+public enum STATE_FRIENDSLIST
+{
+	NONE,
+	WAIT_LOAD,
+	LOADED
+}
