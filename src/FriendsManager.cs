@@ -137,7 +137,7 @@ public class FriendsManager : MonoBehaviour
 	private void onReturnAcceptAssociate( string a_ret )
 	{
 		BEDebug.Log( "onReturnAcceptAssociate " + a_ret, true );
-		BEDebug.LogWarning("Nothing done here?");
+		MEProfile.FacebookID = BulkyFacebook.Instance.myUser.id;
 	}
 	
 	private void getFriendsChicken()

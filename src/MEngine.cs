@@ -43,14 +43,7 @@ public class MEngine
 		string[] args = System.Environment.GetCommandLineArgs();
 		int at = System.Array.IndexOf(args, "-settings");
 		if (at >= 0 && at + 1 < args.Length)
-		{
-			foreach (string line in System.IO.File.ReadAllLines(args[at + 1]))
-			{
-				int separator = line.IndexOf('=');
-				if (separator > 0 && !line.StartsWith("#"))
-					m_settings[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim();
-			}
-		}
+			Utils.AddToTable(m_settings, System.IO.File.ReadAllText(args[at + 1]));
 		m_ServerEnv = (ServerEnv)System.Enum.Parse(typeof(ServerEnv), GetSetting("server_env", "DEV"));
 		m_serverUrl = GetSetting("server_url", "http://127.0.0.1:8080/");
 	}

@@ -25,14 +25,21 @@ public static class Utils
 	public static Dictionary<string, string> ReadTable(string a_resource)
 	{
 		Dictionary<string, string> table = new Dictionary<string, string>();
-		TextAsset file = Resources.Load(a_resource) as TextAsset;
-		foreach (string line in file.text.Split('\n'))
+		AddToTable(table, (Resources.Load(a_resource) as TextAsset).text);
+		return table;
+	}
+
+	/// <summary>
+	/// Adds (or overrides) the "key=value" lines of a_text in a_table.
+	/// </summary>
+	public static void AddToTable(Dictionary<string, string> a_table, string a_text)
+	{
+		foreach (string line in a_text.Split('\n'))
 		{
 			int separator = line.IndexOf('=');
 			if (separator > 0 && !line.StartsWith("#"))
-				table[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
+				a_table[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
 		}
-		return table;
 	}
 
 	/// <summary>
