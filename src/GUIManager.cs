@@ -151,14 +151,19 @@ public class GUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Alerts and confirmations of an allowed type get a SWF popup (true); the others are left to
-	/// MEMenu's queue (false).
+	/// Alerts, confirmations and loadings (PopupManager's loading popup) of an allowed type get a
+	/// SWF popup (true); the others are left to MEMenu's queue (false).
 	/// </summary>
 	public static bool OpenPopup(MEPopupType a_type, bool a_closeOthers, params object[] a_params)
 	{
-		if ((a_type != MEPopupType.Alert && a_type != MEPopupType.Confirm) || !MEMenu.IsAllowedPopUpType(a_type))
+		if ((a_type != MEPopupType.Alert && a_type != MEPopupType.Confirm && a_type != MEPopupType.Load) || !MEMenu.IsAllowedPopUpType(a_type))
 			return false;
 		PopupBase.PopupConfig config = (PopupBase.PopupConfig)a_params[0];
+		if (a_type == MEPopupType.Load)
+		{
+			PopupManager.instance.OpenInterface(PopupManager.LOADING, config);
+			return true;
+		}
 		if (a_type == MEPopupType.Confirm && !config.m_visibleButtons.ContainsKey(PopupBase.BTN_BACK))
 			config.SetBtnVisible(PopupBase.BTN_BACK, true);
 		OpenPopup(GUIConstants.PopupType.Generic, a_closeOthers, config);

@@ -45,7 +45,8 @@ public class MEAction
 	}
 
 	/// <summary>
-	/// Calls the method with the added values followed by a_extraValues; returns its result.
+	/// Calls the method with the added values followed by a_extraValues (and the defaults of the
+	/// optional parameters left); returns its result.
 	/// </summary>
 	public object ExecuteMethod(params object[] a_extraValues)
 	{
@@ -56,6 +57,9 @@ public class MEAction
 		}
 		List<object> values = new List<object>(m_paramValues);
 		values.AddRange(a_extraValues);
+		ParameterInfo[] parameters = method.GetParameters();
+		for (int i = values.Count; i < parameters.Length && parameters[i].IsOptional; i++)
+			values.Add(parameters[i].DefaultValue);
 		return method.Invoke(method.IsStatic ? null : component, BindingFlags.DoNotWrapExceptions, null, values.ToArray(), null);
 	}
 }

@@ -17,23 +17,29 @@ public class PopupManager : MonoBehaviour
 		instance = this;
 	}
 
-	public void OpenInterface(int a_id)
+	/// <summary>
+	/// Opens that popup (the loading one with its default texts unless a_config gives others); it
+	/// joins GUIManager's open popups.
+	/// </summary>
+	public void OpenInterface(int a_id, PopupBase.PopupConfig a_config = null)
 	{
 		if (IsOpen(a_id))
 			return;
-		PopupBase.PopupConfig config = new PopupBase.PopupConfig();
+		PopupBase.PopupConfig config = a_config ?? new PopupBase.PopupConfig();
 		if (a_id == LOADING)
 		{
-			config.SetText("Message", UTextManager.GetText("txt__Loading"));
+			if (a_config == null)
+				config.SetText("Message", UTextManager.GetText("txt__Loading"));
 			config.SetBtnVisible(PopupBase.BTN_VALID, false);
 		}
 		m_opened[a_id] = PopupBase.Create(config, a_id);
+		GUIManager.Instance.m_popups.Add(m_opened[a_id]);
 	}
 
 	public void CloseInterface(int a_id)
 	{
 		if (IsOpen(a_id))
-			m_opened[a_id].Close();
+			GUIManager.ClosePopup(m_opened[a_id]);
 		m_opened.Remove(a_id);
 	}
 

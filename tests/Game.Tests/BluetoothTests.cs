@@ -13,7 +13,6 @@ using Xunit;
 // Bluetooth duels: the test plays the other phone over the radio stand-in's loopback socket.
 public class BluetoothTests : ServerTest
 {
-	private static readonly string LOADING = UTextManager.GetText("txt__Loading");
 
 	// The other phone: one line per message, fields joined by \u0001.
 	private sealed class Peer : IDisposable
@@ -121,9 +120,9 @@ public class BluetoothTests : ServerTest
 
 		Press("Death fight");
 		Assert.Equal("deathFight", peer.Read()[0]);
-		Assert.NotNull(MEMenu.GetPopup(LOADING));
+		Assert.True(PopupManager.instance.IsOpen(PopupManager.LOADING));
 		peer.Send("cancelFight");
-		Assert.True(Wait(() => MEMenu.GetPopup(LOADING) == null));
+		Assert.True(Wait(() => !PopupManager.instance.IsOpen(PopupManager.LOADING)));
 
 		Press("Death fight");
 		Assert.Equal("deathFight", peer.Read()[0]);
@@ -133,7 +132,7 @@ public class BluetoothTests : ServerTest
 		XmlDocument fight = MEData.LoadXML(sent[1]);
 		Assert.Equal("THREE_FIGHTS", fight.DocumentElement.GetAttribute("type"));
 		FightIsPlayed();
-		Assert.Null(MEMenu.GetPopup(LOADING));
+		Assert.False(PopupManager.instance.IsOpen(PopupManager.LOADING));
 		Assert.Equal(fight.DocumentElement.SelectNodes("action").Count, ChickenFight.Instance.m_actions.Count);
 	}
 

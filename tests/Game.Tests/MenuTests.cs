@@ -92,12 +92,21 @@ public class MenuTests : GameTest
 		Assert.Equal(false, answer);
 		Assert.Empty(GUIManager.Instance.m_popups);
 
-		MEPopup load = MEMenu.AddPopup("Loading", "Please wait", MEPopupType.Load);
+		// a loading popup is PopupManager's, closed by its id or its title
+		Assert.Null(MEMenu.AddPopup("Loading", "Please wait", MEPopupType.Load));
+		Assert.Equal("Please wait", Clip("mc_txt_message", GUIManager.Instance.m_popups[0]).Text);
+		PopupManager.instance.CloseInterface(PopupManager.LOADING);
+		Assert.Empty(GUIManager.Instance.m_popups);
+		MEMenu.AddPopup("Loading", "Please wait", MEPopupType.Load);
+		MEMenu.RemovePopup("Loading");
+		Assert.False(PopupManager.instance.IsOpen(PopupManager.LOADING));
+
+		MEPopup first = MEMenu.AddPopup("First", "Hello", MEPopupType.Notif, null, null, null, 5f);
 		MEPopup notif = MEMenu.AddPopup("News", "Hello", MEPopupType.Notif, null, null, null, 1f);
 		Engine.Frame();
-		Assert.Contains(GUIRecord.Last, i => i.Text == "Please wait");
+		Assert.Contains(GUIRecord.Last, i => i.Text == "First");
 		MEMenu.RemovePopup("News");
-		Assert.Equal(new[] { load }, MEMenu.m_popupList);
+		Assert.Equal(new[] { first }, MEMenu.m_popupList);
 		MEMenu.ClosePopup();
 		Assert.Empty(MEMenu.m_popupList);
 
