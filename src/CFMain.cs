@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -29,18 +28,19 @@ public class CFMain : MonoBehaviour
 		new GameObject("ChickenPayment").AddComponent<ChickenPayment>();
 		new GameObject("MenuManager").AddComponent<MenuManager>();
 		new GameObject("ChickenFight").AddComponent<ChickenFight>();
-		MEMenu.Check().m_startPage = m_startMenu.ToString();
+		MEMenu menu = MEMenu.Check();
+		menu.m_startPage = m_startMenu.ToString();
 		// the friends pages share FriendsManager, on the menu; Facebook knows this device's user
-		MEMenu.Check().gameObject.AddComponent<FriendsManager>();
-		MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.FriendsList.ToString());
-		MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.GiftList.ToString());
-		BulkyFacebook.Instance.Configure(FacebookUser(MEngine.Instance.GetSetting("fb_user", string.Empty)), new List<string>(MEngine.Instance.GetSetting("fb_friends", string.Empty).Split(',')).FindAll(f => f != string.Empty).ConvertAll(FacebookUser));
+		menu.gameObject.AddComponent<FriendsManager>();
+		MEPage.Create(menu.transform, GUIConstants.MenuType.FriendsList.ToString());
+		MEPage.Create(menu.transform, GUIConstants.MenuType.GiftList.ToString());
+		BulkyFacebook.Instance.Configure(FacebookUser(MEngine.Instance.GetSetting("fb_user", string.Empty)), Utils.ReadList(MEngine.Instance.GetSetting("fb_friends", string.Empty)).ConvertAll(FacebookUser));
 		// the Bluetooth pages share BluetoothFight, on the menu; the radio knows this phone's name and
 		// port and the phones it finds ("name@127.0.0.1:port" list)
-		BluetoothFight bluetooth = MEMenu.Check().gameObject.AddComponent<BluetoothFight>();
-		bluetooth.m_selection = MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.BTSelection.ToString());
-		bluetooth.m_challenge = MEPage.Create(MEMenu.Check().transform, GUIConstants.MenuType.ChickenBTChallenge.ToString());
-		BluetoothAndroid.Instance.Configure(MEngine.Instance.GetSetting("bt_name", "Phone"), int.Parse(MEngine.Instance.GetSetting("bt_port", "0")), new List<string>(MEngine.Instance.GetSetting("bt_peers", string.Empty).Split(',')).FindAll(p => p.Contains("@")).ConvertAll(p => new BTAndroidDevice { m_name = p.Split('@')[0].Trim(), m_address = p.Split('@')[1].Trim() }));
+		BluetoothFight bluetooth = menu.gameObject.AddComponent<BluetoothFight>();
+		bluetooth.m_selection = MEPage.Create(menu.transform, GUIConstants.MenuType.BTSelection.ToString());
+		bluetooth.m_challenge = MEPage.Create(menu.transform, GUIConstants.MenuType.ChickenBTChallenge.ToString());
+		BluetoothAndroid.Instance.Configure(MEngine.Instance.GetSetting("bt_name", "Phone"), int.Parse(MEngine.Instance.GetSetting("bt_port", "0")), Utils.ReadList(MEngine.Instance.GetSetting("bt_peers", string.Empty)).FindAll(p => p.Contains("@")).ConvertAll(p => new BTAndroidDevice { m_name = p.Split('@')[0].Trim(), m_address = p.Split('@')[1].Trim() }));
 		// MEAds as its prefab: profiles and the Tapjoy manager prefab set before its Awake
 		GameObject ads = new GameObject("MEAds");
 		ads.SetActive(false);

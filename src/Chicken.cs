@@ -169,9 +169,9 @@ public class Chicken
 		PawsColor = ReadColor(a_node, "pawsColor", PawsColor);
 		EyesColor = ReadColor(a_node, "eyesColor", EyesColor);
 		if (a_node.Attributes["abilities"] != null)
-			m_abilityIds = new List<string>(a_node.Attributes["abilities"].Value.Split(',')).FindAll(a => a != "").ConvertAll(int.Parse);
+			m_abilityIds = Utils.ReadList(a_node.Attributes["abilities"].Value).ConvertAll(int.Parse);
 		if (a_node.Attributes["seen"] != null)
-			m_seenMenus = new List<string>(a_node.Attributes["seen"].Value.Split(',')).FindAll(m => m != "").ConvertAll(m => (NewMenu)System.Enum.Parse(typeof(NewMenu), m));
+			m_seenMenus = Utils.ReadList(a_node.Attributes["seen"].Value).ConvertAll(m => (NewMenu)System.Enum.Parse(typeof(NewMenu), m));
 		m_wornAccessories.Clear();
 		foreach (XmlNode node in a_node.SelectNodes("accessory"))
 			m_wornAccessories.Add(new ChickenAccessory(node));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Text;
 using System.Xml;
 using UnityEngine;
 
@@ -74,10 +73,8 @@ public class ChickenFight : MonoBehaviour
 		fight.SetAttribute("type", a_type == FightType.THREE_FIGHTS ? FightType.THREE_FIGHTS.ToString() : FightType.ONE_FIGHT.ToString());
 		foreach (Chicken chicken in new[] { a_me, a_opponent })
 		{
-			StringBuilder xml = new StringBuilder();
-			using (XmlWriter writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
+			using (XmlWriter writer = fight.CreateNavigator().AppendChild())
 				chicken.generateXML(writer, -1);
-			fight.AppendChild(doc.ImportNode(MEData.LoadXML(xml.ToString()).DocumentElement, true));
 		}
 		Dictionary<Chicken, List<ChickenAbility>> abilities = new Dictionary<Chicken, List<ChickenAbility>>();
 		abilities[a_me] = a_useAbilities ? Abilities(a_me) : new List<ChickenAbility>();

@@ -93,11 +93,7 @@ public class PopupBase : InterfaceBase
 
 	public bool Answer(bool a_answer)
 	{
-		GUIManager.ClosePopup(this);
-		if (m_config.OnAnswer != null)
-			m_config.OnAnswer(a_answer);
-		if (m_config.OnClose != null)
-			m_config.OnClose.ExecuteMethod();
+		Dismiss(a_answer);
 		return true;
 	}
 
@@ -106,9 +102,17 @@ public class PopupBase : InterfaceBase
 		if (m_closeTime >= 0 && Time.time >= m_closeTime)
 		{
 			m_closeTime = -1f;
-			GUIManager.ClosePopup(this);
-			if (m_config.OnClose != null)
-				m_config.OnClose.ExecuteMethod();
+			Dismiss(null);
 		}
+	}
+
+	// closes the popup, then hands on the answer (none when it timed out) and runs the close action
+	private void Dismiss(bool? a_answer)
+	{
+		GUIManager.ClosePopup(this);
+		if (a_answer.HasValue && m_config.OnAnswer != null)
+			m_config.OnAnswer(a_answer.Value);
+		if (m_config.OnClose != null)
+			m_config.OnClose.ExecuteMethod();
 	}
 }

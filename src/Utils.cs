@@ -30,6 +30,14 @@ public static class Utils
 	}
 
 	/// <summary>
+	/// The items of a comma-separated list, the empty ones left out.
+	/// </summary>
+	public static List<string> ReadList(string a_text)
+	{
+		return new List<string>(a_text.Split(',')).FindAll(i => i != string.Empty);
+	}
+
+	/// <summary>
 	/// Adds (or overrides) the "key=value" lines of a_text in a_table.
 	/// </summary>
 	public static void AddToTable(Dictionary<string, string> a_table, string a_text)

@@ -60,11 +60,7 @@ public static class Host
 
 	private static void Frames(int a_count)
 	{
-		for (int i = 0; i < a_count; i++)
-		{
-			Engine.Frame();
-			System.Threading.Thread.Sleep(FRAME_MS);
-		}
+		Engine.FramesUntil(() => false, a_count, FRAME_MS);
 	}
 
 	// A visible button of that name (the newest first, so a popup's before the screen's), else an
