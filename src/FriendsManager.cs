@@ -388,6 +388,7 @@ public class FriendsManager : MonoBehaviour
 			m_datas_request_content.Add( l_friend );
 		}
 		m_state_friendslist = STATE_FRIENDSLIST.LOADED;
+		PopupManager.instance.CloseInterface( 5 );
 	}
 	/// <summary>
 	/// Unlike onInvitationReceived, this shows only the first pending invitation as a confirm
@@ -447,6 +448,7 @@ public class FriendsManager : MonoBehaviour
 			m_datas_send_request_content.Add( l_friend );
 		}
 		m_state_friendslist = STATE_FRIENDSLIST.LOADED;
+		PopupManager.instance.CloseInterface( 5 );
 	}
 	
 	public bool isCurrentState( STATE_CURRENT_FRIENDSLIST a_type ){
@@ -625,11 +627,11 @@ public class FriendsManager : MonoBehaviour
 	
 	/// <summary>
 	/// Waits until the end of the frame so the opponent list changes after the current GUI pass has
-	/// finished. The index is read from the internal friends list.
+	/// finished. The index is read from the list of the tab that is shown.
 	/// </summary>
 	public IEnumerator triggerSelection( int a_selection ){
 		yield return new WaitForEndOfFrame();
-		SelectOpponent.Instance.SetOpponentList(m_datas_other_content[a_selection].m_chickens);
+		SelectOpponent.Instance.SetOpponentList(GetListFriend()[a_selection].m_chickens);
 		PopupManager.instance.CloseInterface( 5 );
 	}
 	
@@ -828,6 +830,7 @@ public class FriendsManager : MonoBehaviour
 	int m_AccessoryGift = -1;
 	public void QuitGiftPage(){
 		m_AccessoryGift = -1;
+		MEMenu.GoBackPage();
 	}
 	public void SetAccessoryGift( MEPage a_toGo, ChickenAccessory accessory )
 	{
@@ -899,16 +902,15 @@ public class FriendsManager : MonoBehaviour
 	public bool HasFriendSelected(){
 		if( m_current_state == STATE_CURRENT_FRIENDSLIST.FRIENDSLIST_INTERNAL || m_current_state == STATE_CURRENT_FRIENDSLIST.FRIENDSLIST_FACEBOOK )
 		{
-			// On both friend tabs this checks the internal list, not the Facebook one.
-			return m_datas_other_content.Count > m_selected && m_datas_other_content[m_selected]!=null;
+			return GetListFriend().Count > m_selected && GetListFriend()[m_selected]!=null;
 		}
 		return false;
 	}
 	
 	public void removeFriend(){
-		// Removes the internal friend at m_selected. On success it reloads the current tab and
+		// Removes the friend at m_selected in the shown list. On success it reloads the current tab and
 		// resets the opponent picker so the removed friend's chickens disappear.
-		HttpRequests.removeFriend( m_datas_other_content[m_selected].m_uid,
+		HttpRequests.removeFriend( GetListFriend()[m_selected].m_uid,
 								(string a_result) => { 
 									MEMenu.AddPopup(UTextManager.GetText("txt__Success"), UTextManager.GetText("txt__FriendRemoved"), MEPopupType.Notif); 
 									setTypeOfList(m_current_state);

@@ -382,11 +382,11 @@ public class MenuFriendsFacebook : MenuBase
   {
     if (m_currentFriend.m_uid == string.Empty)
     {
-      Utils.SetClipText(m_btnFriendAffrontInvite.GetMovieClip(), "txt__FriendsInvitation");
+      Utils.SetClipText(m_btnFriendAffrontInvite.GetMovieClip(), UTextManager.GetText("txt__FriendsInvitation"));
     }
     else
     {
-      Utils.SetClipText(m_btnFriendAffrontInvite.GetMovieClip(), "txt__Affront");
+      Utils.SetClipText(m_btnFriendAffrontInvite.GetMovieClip(), UTextManager.GetText("txt__Affront"));
     }
   }
 
@@ -590,6 +590,7 @@ public class MenuFriendsFacebook : MenuBase
       m_currentFriend.m_nickname = f.m_nickname;
       m_currentFriend.m_uid = f.m_uid;
       m_btnFriendAffrontInvite.SetParam(m_currentFriend);
+      UpdateFightBtn();
       generateValidChickenList();
       // On the friends page a click selects the friend and shows the first valid fighter. In gift
       // mode the same click sends the daily accessory straight to that friend.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -81,7 +82,7 @@ public class FriendsTests : ServerTest
 	}
 
 	[Fact]
-	public void FriendsPageInvitesByNickname()
+	public void FriendsPageInvitesByNicknameAndPicksAFacebookFriend()
 	{
 		SignIn();
 		GUIManager.GotoMenu("FriendsList");
@@ -93,6 +94,35 @@ public class FriendsTests : ServerTest
 		Engine.Frame();
 		GUIRecord.Tap("OK");
 		Assert.True(Wait(() => GUIRecord.Last.Any(i => i.Text == "Invitation Sended")));
+
+		// the Facebook tab's choice picks that friend's chickens
+		GUIRecord.Tap("Facebook");
+		Assert.True(Wait(() => GUIRecord.Last.Any(i => i.Text == "Dmitri")));
+		GUIRecord.Tap("Dmitri");
+		Assert.True(Wait(() => ChickenManager.Instance.Opponent.m_name == "Vodka"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FriendlyFightAgainstAFriendsChickenPlaysAndIsSaved()
+	{
+		SignIn();
+		ChickenManager manager = ChickenManager.Instance;
+		int evaluation = manager.CurrentChicken.m_stats[ChickenStat.evaluation], feathers = manager.m_feathers;
+		FriendsManager.Instance.BulkyBattleLaunch(4, 41, new List<int>());
+		Assert.True(Wait(() => Screen() is MenuFightingPage));
+		Assert.Equal("Vodka", manager.Opponent.m_name);
+		Assert.True(Engine.FramesUntil(() => !ChickenFight.Instance.m_playing, 3000));
+		int[] won = { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] };
+		Assert.True(won[0] > feathers && won[1] > evaluation);
+		Engine.FramesUntil(() => false, 20, 5);
+
+		// signing in again reads back what the server saved
+		manager.m_feathers = 0;
+		CFMain.Instance.autoLogin(false);
+		Assert.True(Wait(() => manager.m_feathers != 0));
+		Engine.Frames(20);
+		Assert.Equal(won, new[] { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] });
 		Assert.Empty(Engine.Errors);
 	}
 }
