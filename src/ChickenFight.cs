@@ -76,10 +76,6 @@ public class ChickenFight : MonoBehaviour
 			using (XmlWriter writer = fight.CreateNavigator().AppendChild())
 				chicken.generateXML(writer, -1);
 		}
-		Dictionary<Chicken, List<ChickenAbility>> abilities = new Dictionary<Chicken, List<ChickenAbility>>();
-		abilities[a_me] = a_useAbilities ? Abilities(a_me) : new List<ChickenAbility>();
-		abilities[a_opponent] = a_useAbilities ? Abilities(a_opponent) : new List<ChickenAbility>();
-
 		int rounds = a_type == FightType.THREE_FIGHTS ? 3 : 1;
 		int myWins = 0;
 		XmlElement action = null;
@@ -87,6 +83,9 @@ public class ChickenFight : MonoBehaviour
 		{
 			a_me.ResetBuffs();
 			a_opponent.ResetBuffs();
+			Dictionary<Chicken, List<ChickenAbility>> abilities = new Dictionary<Chicken, List<ChickenAbility>>();
+			abilities[a_me] = a_useAbilities ? Abilities(a_me) : new List<ChickenAbility>();
+			abilities[a_opponent] = a_useAbilities ? Abilities(a_opponent) : new List<ChickenAbility>();
 			List<Chicken> started = new List<Chicken>();
 			foreach (List<ChickenAbility> list in abilities.Values)
 				list.ForEach(a => a.Activate());
@@ -119,10 +118,10 @@ public class ChickenFight : MonoBehaviour
 		}
 		bool won = 2 * myWins > rounds;
 		fight.SetAttribute("winner", (won ? a_me : a_opponent).m_stats[ChickenStat.id].ToString());
-		int level = a_opponent.m_stats[ChickenStat.level];
+		FightBenefits mine = new FightBenefits(won, a_opponent.m_stats[ChickenStat.level]);
 		XmlElement benefits = doc.CreateElement("benefits");
-		benefits.SetAttribute("xp", (won ? 20 + 5 * level : 5 + level).ToString());
-		benefits.SetAttribute("feathers", (won ? 50 + 10 * level : 10).ToString());
+		benefits.SetAttribute("xp", mine.m_xp.ToString());
+		benefits.SetAttribute("feathers", mine.m_feathers.ToString());
 		benefits.SetAttribute("eggs", "0");
 		action.AppendChild(benefits);
 		a_me.ResetBuffs();
@@ -224,9 +223,9 @@ public class ChickenFight : MonoBehaviour
 
 	/// <summary>
 	/// Plays a fight on the fighting page: the player's chicken is the one of the fight that is his
-	/// current chicken (else the first), the other becomes the opponent.
+	/// current chicken (else the first), the other becomes the opponent. A replay credits nothing.
 	/// </summary>
-	public void StartFight(XmlDocument a_fight)
+	public void StartFight(XmlDocument a_fight, bool a_replay = false)
 	{
 		List<Chicken> fighters = new List<Chicken>();
 		foreach (XmlNode node in a_fight.DocumentElement.SelectNodes("chicken"))
@@ -244,10 +243,10 @@ public class ChickenFight : MonoBehaviour
 		m_winnerId = int.Parse(a_fight.DocumentElement.GetAttribute("winner"));
 		GUIManager.GotoMenu(GUIConstants.MenuType.FightingPage);
 		StopAllCoroutines();
-		StartCoroutine(PlayFight(!second));
+		StartCoroutine(PlayFight(!second, a_replay));
 	}
 
-	private IEnumerator PlayFight(bool a_playerFirst)
+	private IEnumerator PlayFight(bool a_playerFirst, bool a_replay)
 	{
 		m_playing = true;
 		HudFight hud = (HudFight)GUIManager.GetHud(GUIConstants.HudType.Fight);
@@ -280,8 +279,15 @@ public class ChickenFight : MonoBehaviour
 		hud.ShowWinner(playerWon ? m_player : m_opponent);
 		playerViewer.playAnim(playerWon ? ChickenClips.STATE.WIN : ChickenClips.STATE.LOSE);
 		opponentViewer.playAnim(playerWon ? ChickenClips.STATE.LOSE : ChickenClips.STATE.WIN);
-		if (a_playerFirst && benefits != null)
+		// the second chicken's phone (a Bluetooth duel) works out its own result as the generator does
+		if (!a_playerFirst)
+		{
+			benefits = new FightBenefits(playerWon, m_opponent.m_stats[ChickenStat.level]);
+		}
+		if (!a_replay && benefits != null)
+		{
 			ApplyBenefits(benefits);
+		}
 		m_playing = false;
 	}
 

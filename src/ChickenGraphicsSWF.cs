@@ -11,7 +11,7 @@ public class ChickenGraphicsSWF : MonoBehaviour
 
 	public void Init()
 	{
-		Chicken chicken = m_isPlayer ? ChickenManager.Instance.m_ChickenPlayer : ChickenManager.Instance.Opponent;
+		Chicken chicken = m_isPlayer ? ChickenFight.Instance.m_player ?? ChickenManager.Instance.m_ChickenPlayer : ChickenManager.Instance.Opponent;
 		if (m_viewer == null)
 			m_viewer = new GameObject().AddComponent<ChickenViewer>();
 		m_viewer.SetParameters(chicken, transform, transform.position, gameObject.layer);

@@ -186,7 +186,7 @@ public class ChickenManager : MonoBehaviour
 
 	public bool IsPlayerOutOfTournament()
 	{
-		return m_tournament == null || m_tournament.PlayerIsOut;
+		return m_tournament != null && m_tournament.PlayerIsOut;
 	}
 
 	public void QuitTournament()
@@ -210,7 +210,7 @@ public class ChickenManager : MonoBehaviour
 	/// </summary>
 	public void SeeLastMatch()
 	{
-		HttpRequests.getLastTournamentFight((string a_fight) => ChickenFight.Instance.StartFight(MEData.LoadXML(a_fight)), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
+		HttpRequests.getLastTournamentFight((string a_fight) => ChickenFight.Instance.StartFight(MEData.LoadXML(a_fight), true), (string a_error) => BEDebug.LogWarning("[ChickenManager] " + a_error));
 	}
 
 	/// <summary>

@@ -94,11 +94,21 @@ public class BluetoothTests : ServerTest
 		return a_peer;
 	}
 
-	private static void FightIsPlayed()
+	// The fight is played; this phone saved Roxy's own result against Pepite (level 3), as signing in again reads it.
+	private static void FightIsPlayed(XmlDocument a_fight)
 	{
+		ChickenManager manager = ChickenManager.Instance;
+		bool won = a_fight.DocumentElement.GetAttribute("winner") == "11";
+		int[] saved = { manager.m_feathers + (won ? 80 : 10), manager.CurrentChicken.m_stats[ChickenStat.evaluation] + (won ? 35 : 8) };
 		Assert.True(Wait(() => Screen() is MenuFightingPage && ChickenFight.Instance.m_playing));
 		Assert.True(Engine.FramesUntil(() => !ChickenFight.Instance.m_playing, 20000));
 		Assert.Equal(11, ChickenFight.Instance.m_player.m_stats[ChickenStat.id]);
+		Engine.FramesUntil(() => false, 20, 5);
+		manager.m_feathers = 0;
+		CFMain.Instance.autoLogin(false);
+		Assert.True(Wait(() => manager.m_feathers != 0));
+		Engine.Frames(20);
+		Assert.Equal(saved, new[] { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] });
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -131,7 +141,7 @@ public class BluetoothTests : ServerTest
 		Assert.Equal("sendFight", sent[0]);
 		XmlDocument fight = MEData.LoadXML(sent[1]);
 		Assert.Equal("THREE_FIGHTS", fight.DocumentElement.GetAttribute("type"));
-		FightIsPlayed();
+		FightIsPlayed(fight);
 		Assert.False(PopupManager.instance.IsOpen(PopupManager.LOADING));
 		Assert.Equal(fight.DocumentElement.SelectNodes("action").Count, ChickenFight.Instance.m_actions.Count);
 	}
@@ -156,7 +166,7 @@ public class BluetoothTests : ServerTest
 		Assert.Equal("acceptFight", peer.Read()[0]);
 		XmlDocument fight = ChickenFight.Instance.GenerateFight(ChickenManager.Instance.Opponent, ChickenManager.Instance.CurrentChicken, true, FightType.ONE_FIGHT);
 		peer.Send("sendFight", MEData.GetXMLAsString(fight));
-		FightIsPlayed();
+		FightIsPlayed(fight);
 
 		GUIManager.GotoMenu("ChickenBTChallenge");
 		Press("Cancel and disconnect");

@@ -138,7 +138,7 @@ public class ChickenScreensTests : ServerTest
 		GUIManager.GotoMenu(GUIConstants.MenuType.Tournament);
 		Engine.Frames(Host.SETTLE_FRAMES);
 		Tap("btn_quit");
-		Assert.True(Manager.IsPlayerOutOfTournament());
+		Assert.Null(Manager.m_tournament);
 		Assert.False(Clip("btn_regarder_combat").GetComponent<GUIButton>().IsEnabled());
 		Engine.FramesUntil(() => false, 20, 5);
 		Manager.LoadTournament();

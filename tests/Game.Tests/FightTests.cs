@@ -62,6 +62,30 @@ public class FightTests : ServerTest
 	}
 
 	[Fact]
+	public void AbilitiesActInEveryRound()
+	{
+		Start();
+		// Blade master (+8 strength with a blade): all blows alike, round 3's too, on a chicken that cannot block
+		Chicken blade = Fighter(1, 10, "3"), target = Fighter(2, 10);
+		blade.m_wornAccessories.Add(ChickenAccessoryManager.GetAccessory(101, false));
+		target.m_stats[ChickenStat.intelligence] = 0;
+		XmlDocument death = ChickenFight.Instance.GenerateFight(blade, target, true, FightType.THREE_FIGHTS);
+		Assert.Equal(new[] { "18" }, Actions(death).Where(a => a.GetAttribute("fighter") == "1").SelectMany(a => a.SelectNodes("hit").Cast<XmlElement>()).Select(h => h.GetAttribute("value")).Distinct());
+	}
+
+	[Fact]
+	public void WatchingTheLastMatchCreditsNothing()
+	{
+		SignIn();
+		ChickenManager manager = ChickenManager.Instance;
+		int evaluation = manager.CurrentChicken.m_stats[ChickenStat.evaluation], feathers = manager.m_feathers;
+		manager.SeeLastMatch();
+		Assert.True(Wait(() => Screen() is MenuFightingPage));
+		Assert.True(Engine.FramesUntil(() => !ChickenFight.Instance.m_playing, 3000));
+		Assert.Equal(new[] { evaluation, feathers }, new[] { manager.CurrentChicken.m_stats[ChickenStat.evaluation], manager.m_feathers });
+	}
+
+	[Fact]
 	public void PlayingAFightShowsItToTheEndAndCreditsThePlayer()
 	{
 		SignIn();
