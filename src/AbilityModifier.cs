@@ -29,7 +29,9 @@ public class AbilityModifier
 		foreach (Chicken c in Targets(a_chicken, a_other))
 		{
 			if (!a_isAccessory || Applied(c) == 0)
+			{
 				Apply(c);
+			}
 		}
 	}
 
@@ -41,7 +43,9 @@ public class AbilityModifier
 		foreach (Chicken c in Targets(a_chicken, a_other))
 		{
 			if (Applied(c) == 0)
+			{
 				Apply(c);
+			}
 		}
 	}
 
@@ -70,7 +74,9 @@ public class AbilityModifier
 	{
 		yield return a_chicken;
 		if (a_other != null)
+		{
 			yield return a_other;
+		}
 	}
 
 	public override string ToString()

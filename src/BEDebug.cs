@@ -23,7 +23,9 @@ public static class BEDebug
 	public static void Assert(bool a_condition, string a_msg = "")
 	{
 		if (!a_condition)
+		{
 			Debug.LogError("Assertion failed: " + a_msg + "\n" + System.Environment.StackTrace);
+		}
 	}
 
 	public static void PrintStack()

@@ -68,7 +68,9 @@ public class CFMain : MonoBehaviour
 	{
 		string fid = BulkyFacebook.Instance.myUser.id;
 		if (MEProfile.FacebookID != "-1" && !a_relink)
+		{
 			return;
+		}
 		HttpRequests.AssociateAuthFB(fid, (string a_reply) => MEProfile.FacebookID = fid, (string a_error) => MEMenu.AddPopup(UTextManager.GetText("txt__Error"), a_error, MEPopupType.Alert));
 	}
 
@@ -87,7 +89,6 @@ public class CFMain : MonoBehaviour
 		{
 			string[] fields = a_profile.Split('\u0002');
 			MEProfile.UserID = fields[0];
-			MEProfile.Nickname = fields[1];
 			MEProfile.FacebookID = fields[4];
 			ChickenManager.Instance.m_feathers = int.Parse(fields[2]);
 			ChickenManager.Instance.m_eggs = int.Parse(fields[3]);
@@ -100,9 +101,13 @@ public class CFMain : MonoBehaviour
 				m_authentified = true;
 				FlurryAppCircle.setUserId(MEProfile.UserID);
 				if (OnEnterApp != null)
+				{
 					OnEnterApp(true, MEProfile.FacebookID != "-1", a_gotoMainMenu);
+				}
 				if (a_gotoMainMenu)
+				{
 					GUIManager.GotoMenu(GUIConstants.MenuType.Main);
+				}
 			}, OnLoginError);
 		}, OnLoginError);
 	}

@@ -54,7 +54,6 @@ public class ChickenAction
 /// </summary>
 public class Chicken
 {
-	public bool m_isMine;
 	public string m_name = string.Empty;
 	public Dictionary<ChickenStat, int> m_stats = new Dictionary<ChickenStat, int>();
 	public Dictionary<ChickenStat, int> m_buffs = new Dictionary<ChickenStat, int>();
@@ -88,9 +87,10 @@ public class Chicken
 
 	public Chicken(bool a_isMine)
 	{
-		m_isMine = a_isMine;
 		foreach (ChickenStat stat in System.Enum.GetValues(typeof(ChickenStat)))
+		{
 			m_stats[stat] = 0;
+		}
 		ResetBuffs();
 	}
 
@@ -128,7 +128,9 @@ public class Chicken
 	public bool SetNewMenu(NewMenu a_menu)
 	{
 		if (m_seenMenus.Contains(a_menu))
+		{
 			return false;
+		}
 		m_seenMenus.Add(a_menu);
 		return true;
 	}
@@ -158,7 +160,9 @@ public class Chicken
 	{
 		m_name = a_node.Attributes["name"] != null ? a_node.Attributes["name"].Value : string.Empty;
 		foreach (ChickenStat stat in System.Enum.GetValues(typeof(ChickenStat)))
+		{
 			m_stats[stat] = ReadInt(a_node, stat.ToString(), m_stats[stat]);
+		}
 		CATEGORY = (ChickenDefines.CATEGORY)ReadInt(a_node, "category", (int)CATEGORY);
 		m_typeBeak = ReadInt(a_node, "beak", m_typeBeak);
 		m_typePaws = ReadInt(a_node, "paws", m_typePaws);
@@ -169,12 +173,18 @@ public class Chicken
 		PawsColor = ReadColor(a_node, "pawsColor", PawsColor);
 		EyesColor = ReadColor(a_node, "eyesColor", EyesColor);
 		if (a_node.Attributes["abilities"] != null)
+		{
 			m_abilityIds = Utils.ReadList(a_node.Attributes["abilities"].Value).ConvertAll(int.Parse);
+		}
 		if (a_node.Attributes["seen"] != null)
+		{
 			m_seenMenus = Utils.ReadList(a_node.Attributes["seen"].Value).ConvertAll(m => (NewMenu)System.Enum.Parse(typeof(NewMenu), m));
+		}
 		m_wornAccessories.Clear();
 		foreach (XmlNode node in a_node.SelectNodes("accessory"))
+		{
 			m_wornAccessories.Add(new ChickenAccessory(node));
+		}
 		ResetBuffs();
 	}
 
@@ -186,9 +196,13 @@ public class Chicken
 		a_writer.WriteStartElement("chicken");
 		a_writer.WriteAttributeString("name", m_name);
 		if (a_ownerUid != -1)
+		{
 			a_writer.WriteAttributeString("owner", a_ownerUid.ToString());
+		}
 		foreach (KeyValuePair<ChickenStat, int> stat in m_stats)
+		{
 			a_writer.WriteAttributeString(stat.Key.ToString(), stat.Value.ToString());
+		}
 		a_writer.WriteAttributeString("category", ((int)CATEGORY).ToString());
 		a_writer.WriteAttributeString("beak", m_typeBeak.ToString());
 		a_writer.WriteAttributeString("paws", m_typePaws.ToString());
@@ -201,7 +215,9 @@ public class Chicken
 		a_writer.WriteAttributeString("seen", string.Join(",", m_seenMenus));
 		a_writer.WriteAttributeString("abilities", string.Join(",", m_abilityIds));
 		foreach (ChickenAccessory accessory in m_wornAccessories)
+		{
 			accessory.generateXML(a_writer);
+		}
 		a_writer.WriteEndElement();
 	}
 
@@ -216,7 +232,9 @@ public class Chicken
 	{
 		XmlAttribute attr = a_node.Attributes[a_name];
 		if (attr == null)
+		{
 			return a_default;
+		}
 		int rgb = System.Convert.ToInt32(attr.Value.TrimStart('#'), 16);
 		return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
 	}

@@ -9,28 +9,32 @@ public static class ChickenAccessoryManager
 {
 	private const string IMAGE = "accessories/accessory";
 
-	private static Dictionary<int, ChickenAccessory> s_accessories;
+	private static Dictionary<int, ChickenAccessory> m_accessories;
 
 	/// <summary>
 	/// The accessory of that id (null when unknown), with its image when a_withImage.
 	/// </summary>
 	public static ChickenAccessory GetAccessory(int a_id, bool a_withImage)
 	{
-		if (s_accessories == null)
+		if (m_accessories == null)
 		{
-			s_accessories = new Dictionary<int, ChickenAccessory>();
+			m_accessories = new Dictionary<int, ChickenAccessory>();
 			TextAsset data = Resources.Load("data/accessories") as TextAsset;
 			foreach (XmlNode node in MEData.LoadXML(data.text).DocumentElement.ChildNodes)
 			{
 				ChickenAccessory accessory = new ChickenAccessory(node);
-				s_accessories[accessory.m_id] = accessory;
+				m_accessories[accessory.m_id] = accessory;
 			}
 		}
 		ChickenAccessory found;
-		if (!s_accessories.TryGetValue(a_id, out found))
+		if (!m_accessories.TryGetValue(a_id, out found))
+		{
 			return null;
+		}
 		if (a_withImage && found.m_image == null)
+		{
 			found.m_image = Resources.Load(IMAGE) as Texture2D;
+		}
 		return found;
 	}
 

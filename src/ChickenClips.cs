@@ -59,7 +59,9 @@ public class ChickenClips
 		clips.rootClip = UMovieClip.Load("chicken_models/CLIP_mc_" + a_category.ToString().ToLower() + (a_headOnly ? "_head" : "") + "_prefab");
 		clips.rootClip.transform.parent = a_parent.transform;
 		if (!a_headOnly)
+		{
 			clips.states = Array.ConvertAll(CLIP_TAG, (string tag) => (UMovieClip)clips.rootClip.FindByTag(tag));
+		}
 		clips.weapon = clips.Tagged(MC_WEAPON);
 		clips.fxFire = clips.Tagged("mc_fx_feu");
 		return clips;
@@ -68,7 +70,9 @@ public class ChickenClips
 	public void Release()
 	{
 		if (rootClip != null)
+		{
 			UnityEngine.Object.Destroy(rootClip.gameObject);
+		}
 		rootClip = null;
 	}
 
@@ -84,7 +88,9 @@ public class ChickenClips
 		{
 			clip.Visible = a_frame >= 0;
 			if (a_frame >= 0)
+			{
 				clip.SetState(a_frame);
+			}
 		}
 	}
 
@@ -118,7 +124,9 @@ public class ChickenClips
 		foreach (UMovieClipElement element in rootClip.GetComponentsInChildren<UMovieClipElement>(true))
 		{
 			if (element.name == COLOR_TAG[a_slot])
+			{
 				element.Color = a_color;
+			}
 		}
 	}
 }

@@ -25,7 +25,7 @@ public class ChickenFight : MonoBehaviour
 	public Chicken m_opponent;
 	public bool m_playing;
 	private int m_winnerId;
-	private static Dictionary<int, XmlNode> s_abilities;
+	private static Dictionary<int, XmlNode> m_abilities;
 
 	void Awake()
 	{
@@ -45,17 +45,19 @@ public class ChickenFight : MonoBehaviour
 	/// </summary>
 	private static List<ChickenAbility> Abilities(Chicken a_chicken)
 	{
-		if (s_abilities == null)
+		if (m_abilities == null)
 		{
-			s_abilities = new Dictionary<int, XmlNode>();
+			m_abilities = new Dictionary<int, XmlNode>();
 			foreach (XmlNode node in MEData.LoadXML((Resources.Load("data/abilities") as TextAsset).text).DocumentElement.ChildNodes)
-				s_abilities[int.Parse(node.Attributes["id"].Value)] = node;
+			{
+				m_abilities[int.Parse(node.Attributes["id"].Value)] = node;
+			}
 		}
 		List<ChickenAbility> abilities = new List<ChickenAbility>();
 		foreach (int id in a_chicken.m_abilityIds)
 		{
 			ChickenAbility ability = new ChickenAbility();
-			ability.setFromXml(s_abilities[id]);
+			ability.setFromXml(m_abilities[id]);
 			abilities.Add(ability);
 		}
 		return abilities;
@@ -89,7 +91,9 @@ public class ChickenFight : MonoBehaviour
 			a_opponent.ResetBuffs();
 			List<Chicken> started = new List<Chicken>();
 			foreach (List<ChickenAbility> list in abilities.Values)
+			{
 				list.ForEach(a => a.Activate());
+			}
 			Chicken attacker = a_me.m_buffs[ChickenStat.speed] >= a_opponent.m_buffs[ChickenStat.speed] ? a_me : a_opponent;
 			Chicken defender = attacker == a_me ? a_opponent : a_me;
 			for (int n = 0; n < MAX_ACTIONS && a_me.m_buffs[ChickenStat.HP] > 0 && a_opponent.m_buffs[ChickenStat.HP] > 0; n++)
@@ -104,18 +108,24 @@ public class ChickenFight : MonoBehaviour
 				started.Add(attacker);
 				int blows = Mathf.Clamp(1 + attacker.m_buffs[ChickenStat.speed] / 10, 1, MAX_BLOWS);
 				for (int blow = 0; blow < blows && defender.m_buffs[ChickenStat.HP] > 0; blow++)
+				{
 					Blow(attacker, defender, action);
+				}
 				Chicken swap = attacker;
 				attacker = defender;
 				defender = swap;
 			}
 			Chicken roundWinner = a_me.m_buffs[ChickenStat.HP] >= a_opponent.m_buffs[ChickenStat.HP] ? a_me : a_opponent;
 			if (roundWinner == a_me)
+			{
 				myWins++;
+			}
 			action.SetAttribute("end", "1");
 			action.SetAttribute("win", action.GetAttribute("fighter") == roundWinner.m_stats[ChickenStat.id].ToString() ? "1" : "0");
 			foreach (KeyValuePair<Chicken, List<ChickenAbility>> pair in abilities)
+			{
 				pair.Value.ForEach(a => a.Clear(pair.Key, pair.Key == a_me ? a_opponent : a_me));
+			}
 		}
 		bool won = 2 * myWins > rounds;
 		fight.SetAttribute("winner", (won ? a_me : a_opponent).m_stats[ChickenStat.id].ToString());
@@ -139,18 +149,26 @@ public class ChickenFight : MonoBehaviour
 			foreach (AbilityTrigger trigger in ability.m_triggers)
 			{
 				if (!trigger.m_active)
+				{
 					continue;
+				}
 				if (trigger.m_nbTurnTriggered > 0)
 				{
 					if ((trigger.m_duration == AbilityDuration.FIXED && trigger.m_nbTurnTriggered >= trigger.m_nbTurn) || (trigger.m_life == AbilityLife.CONDITION && !trigger.CheckCondition(a_owner)))
+					{
 						trigger.Untrigger(a_owner, a_other);
+					}
 					else
+					{
 						trigger.Continue(a_owner, a_other);
+					}
 					continue;
 				}
 				bool fire = trigger.m_life == AbilityLife.BEGINNING ? a_firstTurn : UnityEngine.Random.value < trigger.m_ratio;
 				if (trigger.m_life == AbilityLife.ACCESSORY && a_owner.actualWeapon == null)
+				{
 					fire = false;
+				}
 				if (fire && trigger.Trigger(a_owner, a_other))
 				{
 					XmlElement fired = a_action.OwnerDocument.CreateElement("ability");
@@ -206,17 +224,14 @@ public class ChickenFight : MonoBehaviour
 			}
 			action.nbAttack = action.m_hits.Count;
 			foreach (XmlElement ability in node.SelectNodes("ability"))
-				action.m_abilities.Add(ability.GetAttribute("name"));
-			foreach (XmlElement ability in node.SelectNodes("opponentAbility"))
 			{
-				int hit = int.Parse(ability.GetAttribute("hit"));
-				if (!action.m_abilitiesOpponent.ContainsKey(hit))
-					action.m_abilitiesOpponent[hit] = new List<string>();
-				action.m_abilitiesOpponent[hit].Add(ability.GetAttribute("name"));
+				action.m_abilities.Add(ability.GetAttribute("name"));
 			}
 			XmlElement benefits = (XmlElement)node.SelectSingleNode("benefits");
 			if (benefits != null)
+			{
 				action.m_benefits = new FightBenefits(benefits);
+			}
 			actions.Add(action);
 		}
 		return actions;
@@ -260,7 +275,9 @@ public class ChickenFight : MonoBehaviour
 			ChickenViewer attacker = playerAttacks ? playerViewer : opponentViewer;
 			ChickenViewer defender = playerAttacks ? opponentViewer : playerViewer;
 			if (action.start)
+			{
 				hud.Reset(m_player, m_opponent);
+			}
 			ChickenAccessory weapon = ChickenAccessoryManager.GetAccessory(action.m_weapon, false);
 			for (int i = 0; i < action.nbAttack; i++)
 			{
@@ -269,19 +286,25 @@ public class ChickenFight : MonoBehaviour
 				Defense parry = action.m_defense[i];
 				defender.playAnim(parry == Defense.Dodge ? ChickenClips.STATE.DODGE : parry == Defense.Block ? ChickenClips.STATE.BLOCK : ChickenClips.STATE.HURT);
 				if (parry == Defense.None)
+				{
 					defender.BlinkRed();
+				}
 				hud.SetHP(!playerAttacks, action.m_opponentHP[i]);
 				m_linkSound.playHitSound(weapon != null ? (typeWeapon)weapon.m_subType : typeWeapon.NONE, parry);
 			}
 			if (action.m_benefits != null)
+			{
 				benefits = action.m_benefits;
+			}
 		}
 		bool playerWon = m_winnerId == m_player.m_stats[ChickenStat.id];
 		hud.ShowWinner(playerWon ? m_player : m_opponent);
 		playerViewer.playAnim(playerWon ? ChickenClips.STATE.WIN : ChickenClips.STATE.LOSE);
 		opponentViewer.playAnim(playerWon ? ChickenClips.STATE.LOSE : ChickenClips.STATE.WIN);
 		if (a_playerFirst && benefits != null)
+		{
 			ApplyBenefits(benefits);
+		}
 		m_playing = false;
 	}
 

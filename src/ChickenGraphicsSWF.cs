@@ -13,10 +13,14 @@ public class ChickenGraphicsSWF : MonoBehaviour
 	{
 		Chicken chicken = m_isPlayer ? ChickenManager.Instance.m_ChickenPlayer : ChickenManager.Instance.Opponent;
 		if (m_viewer == null)
+		{
 			m_viewer = new GameObject().AddComponent<ChickenViewer>();
+		}
 		m_viewer.SetParameters(chicken, transform, transform.position, gameObject.layer);
 		if (!m_isPlayer)
+		{
 			m_viewer.SetFlipped(true);
+		}
 	}
 
 	/// <summary>
@@ -32,7 +36,9 @@ public class ChickenGraphicsSWF : MonoBehaviour
 	public void Release()
 	{
 		if (m_viewer != null)
+		{
 			Destroy(m_viewer.gameObject);
+		}
 		m_viewer = null;
 	}
 }

@@ -73,7 +73,9 @@ public class ChickenManager : MonoBehaviour
 		{
 			m_inventory.Clear();
 			foreach (XmlNode node in MEData.LoadXML(a_xml).DocumentElement.ChildNodes)
+			{
 				m_inventory.Add(new ChickenAccessory(node));
+			}
 		}, (string a_error) => BEDebug.LogWarning("[ChickenManager] no inventory: " + a_error));
 	}
 
@@ -86,7 +88,9 @@ public class ChickenManager : MonoBehaviour
 	{
 		Instance.m_feathers += a_amount;
 		if (a_save)
+		{
 			Instance.UpdateChickenProfile();
+		}
 	}
 
 	/// <summary>
@@ -132,7 +136,9 @@ public class ChickenManager : MonoBehaviour
 	{
 		m_tournament = null;
 		if (a_xml == "none")
+		{
 			return;
+		}
 		XmlElement root = MEData.LoadXML(a_xml).DocumentElement;
 		METournamentManager tournament = new METournamentManager();
 		tournament.LockNbParticipants(int.Parse(root.GetAttribute("size")));
@@ -147,15 +153,23 @@ public class ChickenManager : MonoBehaviour
 			m_tournamentChickens[id] = chicken;
 			ids.Add(id);
 			if (node.GetAttribute("owner") == MEProfile.UserID)
+			{
 				m_tournamentChickenId = id;
+			}
 		}
 		for (int i = 0; i + 1 < ids.Count; i += 2)
+		{
 			tournament.LockMatch(ids[i], ids[i + 1]);
+		}
 		foreach (XmlElement round in root.SelectNodes("round"))
+		{
 			tournament.SetRoundsDate(int.Parse(round.GetAttribute("number")), ReadDate(round.GetAttribute("date")));
+		}
 		int matchId = 0;
 		foreach (XmlElement match in root.SelectNodes("match"))
+		{
 			tournament.EndMatch(int.Parse(match.GetAttribute("winner")), ++matchId);
+		}
 		tournament.SetLastRoundToWatch(ReadDate(root.GetAttribute("lastRound")).ToLocalTime(), m_tournamentChickenId);
 		m_tournamentMessage = root.GetAttribute("message");
 		m_tournament = tournament;
@@ -220,6 +234,8 @@ public class ChickenManager : MonoBehaviour
 	{
 		CurrentChicken.m_stats[ChickenStat.fatigue] = Math.Min(100, CurrentChicken.m_stats[ChickenStat.fatigue] + FIGHT_FATIGUE);
 		if (a_save)
+		{
 			UpdateChickenProfile();
+		}
 	}
 }

@@ -12,9 +12,13 @@ public static class ChickenPacks
 		{
 			case "FEATHER":
 				if (parts[1] == "FACTOR")
+				{
 					manager.m_featherFactor = 2;
+				}
 				else
+				{
 					manager.m_feathers += int.Parse(parts[1]);
+				}
 				break;
 			case "EGG":
 				manager.m_eggs += int.Parse(parts[1]);

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ChickenPillManager
 {
-	private static ChickenPillManager s_instance;
+	private static ChickenPillManager m_instance;
 
 	public static bool m_seedDisplayed;
 	public static ChickenStat currentStatPill;
@@ -22,9 +22,11 @@ public class ChickenPillManager
 	{
 		get
 		{
-			if (s_instance == null)
-				s_instance = new ChickenPillManager();
-			return s_instance;
+			if (m_instance == null)
+			{
+				m_instance = new ChickenPillManager();
+			}
+			return m_instance;
 		}
 	}
 
@@ -32,7 +34,9 @@ public class ChickenPillManager
 	{
 		TextAsset data = Resources.Load("data/dopings") as TextAsset;
 		foreach (XmlNode node in MEData.LoadXML(data.text).DocumentElement.ChildNodes)
+		{
 			m_dopings.Add(new Doping(node));
+		}
 	}
 
 	private List<Doping> OfType(DopeType a_type)
@@ -45,9 +49,13 @@ public class ChickenPillManager
 		m_actual[a_type] = a_doping;
 		m_lastShown = a_type;
 		if (a_type == DopeType.PILLS)
+		{
 			currentStatPill = a_doping.m_link;
+		}
 		else
+		{
 			currentStatSeed = a_doping.m_link;
+		}
 	}
 
 	/// <summary>
@@ -92,11 +100,17 @@ public class ChickenPillManager
 	{
 		ChickenManager manager = ChickenManager.Instance;
 		if (IsHighPriced(a_type))
+		{
 			manager.m_eggs -= GetActualDopingPrice(a_type);
+		}
 		else
+		{
 			manager.m_feathers -= GetActualDopingPrice(a_type);
+		}
 		foreach (KeyValuePair<ChickenStat, int> boost in m_actual[a_type].m_boosts)
+		{
 			manager.CurrentChicken.m_stats[boost.Key] += boost.Value;
+		}
 		manager.UpdateChickenProfile();
 		return m_actual[a_type].m_boosts;
 	}

@@ -12,6 +12,8 @@ public class FriendsPreview : MonoBehaviour
 	{
 		m_preview.SetChicken(a_friend.m_chickens.Count > 0 ? a_friend.m_chickens[0] : null);
 		if (m_preview.chickenViewer == null)
+		{
 			m_preview.SetClipChickenViewer(GetComponent<UMovieClip>(), "mc_fake_picture", true);
+		}
 	}
 }

@@ -76,15 +76,21 @@ public class GUIButton : MonoBehaviour
 	void Update()
 	{
 		if (m_isEnabled != null)
+		{
 			m_isEnabled(this);
+		}
 	}
 
 	void OnMouseUpAsButton()
 	{
 		if (!IsEnabled() || !MEMenu.IsReady)
+		{
 			return;
+		}
 		MEMenu.LockInputs();
 		if (m_onClick != null)
+		{
 			m_onClick(this);
+		}
 	}
 }

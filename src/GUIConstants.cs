@@ -49,7 +49,9 @@ public static class GUIConstants
 	{
 		MenuType type;
 		if (Enum.TryParse(a_page.name, out type))
+		{
 			return type;
+		}
 		BEDebug.LogWarning("[GUIConstants] page " + a_page.name + " is no menu type");
 		return MenuType.Main;
 	}

@@ -17,7 +17,7 @@ public class GUIManager : MonoBehaviour
 	/// <summary>
 	/// The class of each SWF screen of this program; other menu types are only recorded.
 	/// </summary>
-	private static Dictionary<GUIConstants.MenuType, Type> s_screens = new Dictionary<GUIConstants.MenuType, Type>
+	private static Dictionary<GUIConstants.MenuType, Type> m_screens = new Dictionary<GUIConstants.MenuType, Type>
 	{
 		{ GUIConstants.MenuType.Title, typeof(MenuTitle) },
 		{ GUIConstants.MenuType.Bonus, typeof(MenuFreeMoney) },
@@ -31,7 +31,7 @@ public class GUIManager : MonoBehaviour
 		{ GUIConstants.MenuType.GiftPage, typeof(MenuFriendsFacebook) }
 	};
 
-	private static Dictionary<GUIConstants.HudType, Type> s_huds = new Dictionary<GUIConstants.HudType, Type>
+	private static Dictionary<GUIConstants.HudType, Type> m_hudTypes = new Dictionary<GUIConstants.HudType, Type>
 	{
 		{ GUIConstants.HudType.Fight, typeof(HudFight) }
 	};
@@ -57,7 +57,7 @@ public class GUIManager : MonoBehaviour
 		Instance = this;
 	}
 
-	public static void GotoMenu(GUIConstants.MenuType a_type, bool a_addToHistory = true, params object[] a_params)
+	public static void GotoMenu(GUIConstants.MenuType a_type, bool a_addToHistory = true)
 	{
 		MEPage page = MEMenu.GetPage(a_type.ToString());
 		if (page != null)
@@ -66,7 +66,7 @@ public class GUIManager : MonoBehaviour
 			return;
 		}
 		Type screen;
-		if (!s_screens.TryGetValue(a_type, out screen))
+		if (!m_screens.TryGetValue(a_type, out screen))
 		{
 			Instance.m_requestedMenu = a_type;
 			BEDebug.Log("[GUIManager] menu " + a_type + " is not part of this program", true);
@@ -76,7 +76,7 @@ public class GUIManager : MonoBehaviour
 		MEMenu.CloseCurrentMenu();
 		MenuBase menu = (MenuBase)new GameObject(a_type.ToString()).AddComponent(screen);
 		Instance.m_currentMenu = menu;
-		menu.SetParams(a_params);
+		menu.SetParams();
 		menu.Open(a_type);
 		MEMenu.LockInputs();
 	}
@@ -85,7 +85,9 @@ public class GUIManager : MonoBehaviour
 	{
 		MEMenu.GotoMenuMorphee(a_page);
 		if (MEMenu.pageActive == a_page)
+		{
 			Instance.LeaveCurrentMenu(true);
+		}
 	}
 
 	/// <summary>
@@ -96,11 +98,17 @@ public class GUIManager : MonoBehaviour
 		MEPage page = MEMenu.GetPage(a_name);
 		GUIConstants.MenuType type;
 		if (page != null)
+		{
 			GotoMenu(page);
+		}
 		else if (Enum.TryParse(a_name, out type))
+		{
 			GotoMenu(type);
+		}
 		else
+		{
 			BEDebug.LogWarning("[GUIManager] no menu " + a_name);
+		}
 	}
 
 	private void LeaveCurrentMenu(bool a_addToHistory)
@@ -108,7 +116,9 @@ public class GUIManager : MonoBehaviour
 		if (m_currentMenu != null)
 		{
 			if (a_addToHistory)
+			{
 				MEMenu.AddPreviousPage(m_currentMenu.menuType);
+			}
 			m_currentMenu.Close();
 		}
 		m_currentMenu = null;
@@ -145,7 +155,9 @@ public class GUIManager : MonoBehaviour
 		if (a_closeOthers)
 		{
 			foreach (PopupBase popup in Instance.m_popups.ToArray())
+			{
 				ClosePopup(popup);
+			}
 		}
 		Instance.m_popups.Add(PopupBase.Create((PopupBase.PopupConfig)a_params[0], (int)a_type));
 	}
@@ -157,7 +169,9 @@ public class GUIManager : MonoBehaviour
 	public static bool OpenPopup(MEPopupType a_type, bool a_closeOthers, params object[] a_params)
 	{
 		if ((a_type != MEPopupType.Alert && a_type != MEPopupType.Confirm && a_type != MEPopupType.Load) || !MEMenu.IsAllowedPopUpType(a_type))
+		{
 			return false;
+		}
 		PopupBase.PopupConfig config = (PopupBase.PopupConfig)a_params[0];
 		if (a_type == MEPopupType.Load)
 		{
@@ -165,7 +179,9 @@ public class GUIManager : MonoBehaviour
 			return true;
 		}
 		if (a_type == MEPopupType.Confirm && !config.m_visibleButtons.ContainsKey(PopupBase.BTN_BACK))
+		{
 			config.SetBtnVisible(PopupBase.BTN_BACK, true);
+		}
 		OpenPopup(GUIConstants.PopupType.Generic, a_closeOthers, config);
 		return true;
 	}
@@ -178,7 +194,9 @@ public class GUIManager : MonoBehaviour
 		foreach (PopupBase popup in Instance.m_popups.ToArray())
 		{
 			if (popup.m_config.GetText("Title").Contains(a_title))
+			{
 				ClosePopup(popup);
+			}
 		}
 	}
 
@@ -186,13 +204,15 @@ public class GUIManager : MonoBehaviour
 	{
 		Instance.m_popups.Remove(a_popup);
 		if (a_popup != null)
+		{
 			a_popup.Close();
+		}
 	}
 
 	public static InterfaceBase OpenHud(GUIConstants.HudType a_type)
 	{
 		Type hud;
-		if (!s_huds.TryGetValue(a_type, out hud))
+		if (!m_hudTypes.TryGetValue(a_type, out hud))
 		{
 			BEDebug.LogWarning("[GUIManager] no HUD " + a_type);
 			return null;
@@ -214,7 +234,9 @@ public class GUIManager : MonoBehaviour
 	{
 		InterfaceBase hud;
 		if (Instance.m_huds.TryGetValue(a_type, out hud) && hud != null)
+		{
 			hud.Close();
+		}
 		Instance.m_huds.Remove(a_type);
 	}
 }

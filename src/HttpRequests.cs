@@ -119,9 +119,13 @@ public static class HttpRequests
 	{
 		WWWForm form = new WWWForm();
 		if (MEProfile.UserID != null)
+		{
 			form.AddField("uid", MEProfile.UserID);
+		}
 		for (int i = 0; i + 1 < a_fields.Length; i += 2)
+		{
 			form.AddField(a_fields[i], a_fields[i + 1]);
+		}
 		CFMain.Instance.StartCoroutine(Request(MEngine.Instance.m_serverUrl + a_action, form, a_onOk, a_onError));
 	}
 
@@ -133,9 +137,13 @@ public static class HttpRequests
 		{
 			BEDebug.LogWarning("[HttpRequests] " + a_url + ": " + www.error + " " + www.text);
 			if (a_onError != null)
+			{
 				a_onError(www.error);
+			}
 		}
 		else if (a_onOk != null)
+		{
 			a_onOk(www.text);
+		}
 	}
 }

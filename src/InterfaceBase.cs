@@ -35,7 +35,9 @@ public class InterfaceBase : MonoBehaviour
 		{
 			m_movieClip = UMovieClip.Load(m_assetName);
 			if (m_movieClip != null)
+			{
 				m_movieClip.transform.parent = transform;
+			}
 		}
 		InitInterface();
 		InitButtons();
@@ -60,7 +62,9 @@ public class InterfaceBase : MonoBehaviour
 	protected virtual void InitButtons()
 	{
 		if (m_movieClip == null)
+		{
 			return;
+		}
 		foreach (UMovieClip clip in m_movieClip.GetComponentsInChildren<UMovieClip>(true))
 		{
 			if (clip.name.StartsWith("btn_"))
@@ -87,13 +91,17 @@ public class InterfaceBase : MonoBehaviour
 	public virtual void Show()
 	{
 		if (m_movieClip != null)
+		{
 			m_movieClip.Visible = true;
+		}
 	}
 
 	public virtual void Hide()
 	{
 		if (m_movieClip != null)
+		{
 			m_movieClip.Visible = false;
+		}
 	}
 
 	public virtual void PrepareCloseInterface()

@@ -19,15 +19,12 @@ public class LoadingManager : MonoBehaviour
 		instance = this;
 	}
 
-	public bool IsOpen
-	{
-		get { return m_screen != null; }
-	}
-
 	public void OpenLoadingScreen()
 	{
 		if (m_screen != null)
+		{
 			return;
+		}
 		m_screen = UMovieClip.Load(ASSET);
 		m_screen.transform.parent = transform;
 		Utils.SetClipText(m_screen, "mc_txt_chargement", UTextManager.GetText("txt__Loading"));
@@ -39,13 +36,19 @@ public class LoadingManager : MonoBehaviour
 	public void CloseLoadingScreen(bool a_fade)
 	{
 		if (m_screen == null)
+		{
 			return;
+		}
 		UMovieClip screen = m_screen;
 		m_screen = null;
 		if (a_fade)
+		{
 			StartCoroutine(DestroyAfterFade(screen));
+		}
 		else
+		{
 			Destroy(screen.gameObject);
+		}
 	}
 
 	private IEnumerator DestroyAfterFade(UMovieClip a_screen)

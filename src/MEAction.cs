@@ -20,7 +20,9 @@ public class MEAction
 	public static MEAction Bind(Component a_component, string a_methodName, string a_arg = null)
 	{
 		if (string.IsNullOrEmpty(a_methodName))
+		{
 			return null;
+		}
 		const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		MethodInfo[] methods = a_component == null ? new MethodInfo[0] : Array.FindAll(a_component.GetType().GetMethods(flags), (MethodInfo m) => m.Name == a_methodName);
 		int nbParams = a_arg != null ? 1 : 0;
@@ -59,7 +61,9 @@ public class MEAction
 		values.AddRange(a_extraValues);
 		ParameterInfo[] parameters = method.GetParameters();
 		for (int i = values.Count; i < parameters.Length && parameters[i].IsOptional; i++)
+		{
 			values.Add(parameters[i].DefaultValue);
+		}
 		return method.Invoke(method.IsStatic ? null : component, BindingFlags.DoNotWrapExceptions, null, values.ToArray(), null);
 	}
 }

@@ -11,16 +11,18 @@ public class MEBundleManager
 {
 	private class Entry { public AssetBundle bundle; public int requestFrame; }
 
-	private static MEBundleManager s_instance;
+	private static MEBundleManager m_instance;
 	private readonly Dictionary<string, Entry> m_bundles = new Dictionary<string, Entry>();
 
 	public static MEBundleManager Instance
 	{
 		get
 		{
-			if (s_instance == null)
-				s_instance = new MEBundleManager();
-			return s_instance;
+			if (m_instance == null)
+			{
+				m_instance = new MEBundleManager();
+			}
+			return m_instance;
 		}
 	}
 
@@ -46,9 +48,13 @@ public class MEBundleManager
 	{
 		Entry entry;
 		if (a_name == null || !Instance.m_bundles.TryGetValue(a_name, out entry))
+		{
 			return;
+		}
 		if (entry.bundle != null)
+		{
 			entry.bundle.Unload(a_unloadAll);
+		}
 		Instance.m_bundles.Remove(a_name);
 	}
 
@@ -65,7 +71,9 @@ public class MEBundleManager
 		AssetBundle bundle = new AssetBundle();
 		bundle.name = a_name;
 		foreach (XmlElement font in doc.DocumentElement.SelectNodes("font"))
+		{
 			bundle.Add(font.GetAttribute("name"), new Font(font.GetAttribute("name")));
+		}
 		return bundle;
 	}
 }

@@ -18,12 +18,16 @@ public class MEGUIElement
 	public void OnGUI()
 	{
 		if (m_visible != null && false.Equals(m_visible.ExecuteMethod()))
+		{
 			return;
+		}
 		if (m_draw != null)
 		{
 			object drawn = m_draw.ExecuteMethod(rect);
 			if (drawn is Rect)
+			{
 				rect = (Rect)drawn;
+			}
 		}
 		else if (m_image != null)
 		{
@@ -32,7 +36,9 @@ public class MEGUIElement
 		else if (m_button != null)
 		{
 			if (GUI.Button(rect, m_text))
+			{
 				m_button.ExecuteMethod();
+			}
 		}
 		else if (!string.IsNullOrEmpty(m_text))
 		{

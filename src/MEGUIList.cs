@@ -25,7 +25,9 @@ public static class MEGUIList
 	{
 		int tapped = Draw(a_items == null ? null : new List<string>(a_items.Keys).ToArray(), a_scroll, a_area);
 		if (tapped >= 0 && m_onSelectionList != null)
+		{
 			m_onSelectionList(tapped);
+		}
 		return tapped >= 0 ? tapped : a_selected;
 	}
 
@@ -43,7 +45,9 @@ public static class MEGUIList
 		for (int i = 0; a_items != null && i < a_items.Length; i++)
 		{
 			if (GUILayout.Button(a_items[i]))
+			{
 				tapped = i;
+			}
 		}
 		GUILayout.EndScrollView();
 		GUILayout.EndArea();

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MEInAppPurchase
 {
-	private static MEInAppPurchase s_instance;
+	private static MEInAppPurchase m_instance;
 
 	public Dictionary<string, InAppProductData> m_androidProducts = new Dictionary<string, InAppProductData>();
 	public List<InAppProductData> m_androidIds = new List<InAppProductData>();
@@ -17,9 +17,11 @@ public class MEInAppPurchase
 	{
 		get
 		{
-			if (s_instance == null)
-				s_instance = new MEInAppPurchase();
-			return s_instance;
+			if (m_instance == null)
+			{
+				m_instance = new MEInAppPurchase();
+			}
+			return m_instance;
 		}
 	}
 

@@ -260,7 +260,9 @@ public class MEMenu : MonoBehaviour
   {
     Font font;
     if (m_loadedFonts != null && Instance.m_font_name != null && m_loadedFonts.TryGetValue(Instance.m_font_name + "_" + a_style, out font))
+    {
       return font;
+    }
     return a_font;
   }
 
@@ -358,7 +360,9 @@ public class MEMenu : MonoBehaviour
   public GUISkin PrepareGUISkin(ref GUISkin a_skin)
   {
     if (a_skin == null)
+    {
       return a_skin;
+    }
     a_skin.font = TryMobileFont(a_skin.font, m_ratio >= 1.5f ? MEFontStyle.High : m_ratio >= 0.8f ? MEFontStyle.Medium : MEFontStyle.Low);
     a_skin.label = PrepareStyle(a_skin.label, m_ratio);
     a_skin.button = PrepareStyle(a_skin.button, m_ratio);
@@ -891,7 +895,10 @@ public class MEMenu : MonoBehaviour
     if (MESound.Instance.m_popUpSound != null)
       MESound.PlayOneShot(MESound.Instance.m_popUpSound,1f);
     
-    if (Instance.OnPopupActive != null) Instance.OnPopupActive();
+    if (Instance.OnPopupActive != null)
+    {
+      Instance.OnPopupActive();
+    }
     
     return newPopup;
   }

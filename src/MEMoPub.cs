@@ -32,7 +32,9 @@ public class MEMoPub : MonoBehaviour
 	public static void DeleteBanner()
 	{                           
 		if (!m_init)
+		{
 			return;
+		}
 		using (AndroidJavaClass moPub = new AndroidJavaClass("com.prime31.MoPubPlugin"))
 			moPub.CallStatic("destroyBanner");
 	}

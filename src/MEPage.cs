@@ -32,18 +32,17 @@ public class MEPage : MonoBehaviour
 	public bool HasFade { get { return m_fade; } }
 
 	/// <summary>
-	/// A page named a_name under the menu, with the given components added before it (so its
-	/// view can bind their methods).
+	/// A page named a_name under the menu.
 	/// </summary>
-	public static MEPage Create(Transform a_menu, string a_name, params Type[] a_components)
+	public static MEPage Create(Transform a_menu, string a_name)
 	{
 		GameObject obj = new GameObject(a_name);
 		obj.transform.parent = a_menu;
-		foreach (Type type in a_components)
-			obj.AddComponent(type);
 		MEPage page = obj.AddComponent<MEPage>();
 		if (a_menu != null && a_menu.GetComponent<MEMenu>() != null)
+		{
 			MEMenu.RegisterPage(page);
+		}
 		return page;
 	}
 
@@ -51,7 +50,9 @@ public class MEPage : MonoBehaviour
 	{
 		TextAsset view = Resources.Load("pages/" + name) as TextAsset;
 		if (view == null)
+		{
 			return;
+		}
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml(view.text);
 		XmlElement root = doc.DocumentElement;
@@ -59,7 +60,9 @@ public class MEPage : MonoBehaviour
 		m_fade = root.GetAttribute("fade") == "1";
 		m_lockInput = root.GetAttribute("lockInput") == "1";
 		if (root.HasAttribute("allow"))
+		{
 			m_allowedPopups = Array.ConvertAll(root.GetAttribute("allow").Split(','), (string t) => (MEPopupType)Enum.Parse(typeof(MEPopupType), t));
+		}
 		Component pageComponent = FindComponent(root.GetAttribute("component"));
 		m_enter = MEAction.Bind(pageComponent, root.GetAttribute("enter"));
 		foreach (XmlElement node in root.SelectNodes("element"))
@@ -85,12 +88,18 @@ public class MEPage : MonoBehaviour
 	private Component FindComponent(string a_typeName)
 	{
 		if (string.IsNullOrEmpty(a_typeName))
+		{
 			return null;
+		}
 		MonoBehaviour found = Array.Find(GetComponents<MonoBehaviour>(), (MonoBehaviour b) => b.GetType().Name == a_typeName);
 		if (found == null && transform.parent != null)
+		{
 			found = Array.Find(transform.parent.GetComponents<MonoBehaviour>(), (MonoBehaviour b) => b.GetType().Name == a_typeName);
+		}
 		if (found == null)
+		{
 			BEDebug.LogWarning("[MEPage] " + name + ": no component " + a_typeName);
+		}
 		return found;
 	}
 
@@ -103,9 +112,13 @@ public class MEPage : MonoBehaviour
 		m_fading = MEMenu.Status == MENU_STATUS_t.FADEIN ? Fade.In : Fade.None;
 		m_fadeStart = Time.time;
 		foreach (MEPopupType type in m_allowedPopups)
+		{
 			MEMenu.AllowPopUpType(type);
+		}
 		if (m_enter != null)
+		{
 			m_enter.ExecuteMethod();
+		}
 	}
 
 	public void Desactive(bool a_fade)
@@ -142,7 +155,9 @@ public class MEPage : MonoBehaviour
 	private void Update()
 	{
 		if (m_fading == Fade.None || Time.time - m_fadeStart < m_fadeDuration)
+		{
 			return;
+		}
 		Fade done = m_fading;
 		m_fading = Fade.None;
 		if (done == Fade.In)
@@ -152,13 +167,17 @@ public class MEPage : MonoBehaviour
 		}
 		m_shown = false;
 		if (m_notifyFadeOut)
+		{
 			MEMenu.Instance.FadeOutCompleted();
+		}
 	}
 
 	private void OnGUI()
 	{
 		if (!m_shown || MEMenu.Status == MENU_STATUS_t.DISABLED)
+		{
 			return;
+		}
 		Color color = GUI.color;
 		if (m_fading != Fade.None)
 		{
@@ -166,7 +185,9 @@ public class MEPage : MonoBehaviour
 			GUI.color = new Color(color.r, color.g, color.b, m_fading == Fade.In ? progress : 1f - progress);
 		}
 		foreach (MEGUIElement element in m_elementsList.ToArray())
+		{
 			element.OnGUI();
+		}
 		GUI.color = color;
 	}
 }

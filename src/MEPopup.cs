@@ -80,7 +80,9 @@ public class MEPopup
 	public void onAnswerAction(bool a_answer)
 	{
 		if (m_onAnswer != null)
+		{
 			m_onAnswer(a_answer);
+		}
 	}
 
 	public void MyOnGUI()
@@ -92,20 +94,30 @@ public class MEPopup
 		}
 		GUILayout.BeginVertical(m_layoutOptions);
 		if (!string.IsNullOrEmpty(title.text))
+		{
 			GUILayout.Label(title.text);
+		}
 		if (m_drawGUI != null)
+		{
 			m_drawGUI(rect);
+		}
 		else if (!string.IsNullOrEmpty(m_message))
+		{
 			GUILayout.Label(m_message);
+		}
 		if (m_image != null)
+		{
 			GUILayout.Label(m_image);
+		}
 		switch (type)
 		{
 			case MEPopupType.Alert:
 			case MEPopupType.Transition:
 			case MEPopupType.Tuto:
 				if (GUILayout.Button("OK"))
+				{
 					Close();
+				}
 				break;
 			case MEPopupType.Confirm:
 				DrawAnswers("Yes", "No");
@@ -118,7 +130,9 @@ public class MEPopup
 		GUILayout.EndVertical();
 		float displayTime = m_displayTime > 0 ? m_displayTime : (type == MEPopupType.Notif ? 2f : 0f);
 		if (state != MEPopupState.Closing && displayTime > 0 && Time.time - m_shownAt >= displayTime)
+		{
 			Close();
+		}
 	}
 
 	private void DrawAnswers(string a_yes, string a_no)

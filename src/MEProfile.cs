@@ -4,7 +4,6 @@
 public static class MEProfile
 {
 	public static string UserID;
-	public static string Nickname;
 	/// <summary>
 	/// "-1" while the account is not linked to Facebook.
 	/// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class MESound : MonoBehaviour
 {
-	private static MESound s_instance;
+	private static MESound m_instance;
 
 	public AudioClip m_popUpSound;
 	private AudioSource m_source;
@@ -14,15 +14,17 @@ public class MESound : MonoBehaviour
 	{
 		get
 		{
-			if (s_instance == null)
+			if (m_instance == null)
+			{
 				new GameObject("MESound").AddComponent<MESound>();
-			return s_instance;
+			}
+			return m_instance;
 		}
 	}
 
 	void Awake()
 	{
-		s_instance = this;
+		m_instance = this;
 		m_source = gameObject.AddComponent<AudioSource>();
 	}
 

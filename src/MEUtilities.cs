@@ -14,9 +14,13 @@ public static class MEUtilities
 		float height = Screen.height;
 		float ratio = a_referenceResolution.x / a_referenceResolution.y;
 		if (width / height > ratio)
+		{
 			width = height * ratio;
+		}
 		else
+		{
 			height = width / ratio;
+		}
 		return new Rect((Screen.width - width) / 2f, (Screen.height - height) / 2f, width, height);
 	}
 

@@ -14,7 +14,7 @@ public class MEngine
 		PROD
 	}
 
-	private static MEngine s_instance;
+	private static MEngine m_instance;
 
 	/// <summary>
 	/// The device this build runs on (setting "device_type"): it picks MEAds' ad profile.
@@ -29,9 +29,11 @@ public class MEngine
 	{
 		get
 		{
-			if (s_instance == null)
-				s_instance = new MEngine();
-			return s_instance;
+			if (m_instance == null)
+			{
+				m_instance = new MEngine();
+			}
+			return m_instance;
 		}
 	}
 
@@ -43,7 +45,9 @@ public class MEngine
 		string[] args = System.Environment.GetCommandLineArgs();
 		int at = System.Array.IndexOf(args, "-settings");
 		if (at >= 0 && at + 1 < args.Length)
+		{
 			Utils.AddToTable(m_settings, System.IO.File.ReadAllText(args[at + 1]));
+		}
 		m_ServerEnv = (ServerEnv)System.Enum.Parse(typeof(ServerEnv), GetSetting("server_env", "DEV"));
 		m_serverUrl = GetSetting("server_url", "http://127.0.0.1:8080/");
 	}

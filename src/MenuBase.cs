@@ -51,7 +51,9 @@ public class MenuBase : InterfaceBase
 	protected override void InitButton(GUIButton _button)
 	{
 		if (_button.buttonName == BTN_BACK)
+		{
 			_button.SetCallBack(OnBack);
+		}
 	}
 
 	private bool OnBack(GUIButton _button)

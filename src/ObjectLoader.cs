@@ -37,7 +37,9 @@ public class ObjectLoader : MonoBehaviour
 	void Update()
 	{
 		if (m_www == null || !m_www.isDone)
+		{
 			return;
+		}
 		if (string.IsNullOrEmpty(m_www.error))
 		{
 			asset = AudioClip.Create(nameToLoad);

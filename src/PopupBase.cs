@@ -17,8 +17,6 @@ public class PopupBase : InterfaceBase
 	{
 		public Dictionary<string, string> m_texts = new Dictionary<string, string>();
 		public Dictionary<string, bool> m_visibleButtons = new Dictionary<string, bool>();
-		public string m_shareAction;
-		public string m_shareObject;
 		public System.Action<bool> OnAnswer;
 		public MEAction OnClose;
 		public float displayTime;
@@ -40,12 +38,10 @@ public class PopupBase : InterfaceBase
 		}
 
 		/// <summary>
-		/// What the share button posts, e.g. ("join", "tournament").
+		/// Shows the share button; a_action and a_object say what it shares, e.g. ("join", "tournament").
 		/// </summary>
 		public void SetShare(string a_action, string a_object)
 		{
-			m_shareAction = a_action;
-			m_shareObject = a_object;
 			SetBtnVisible(BTN_SHARE, true);
 		}
 	}
@@ -53,11 +49,11 @@ public class PopupBase : InterfaceBase
 	public PopupConfig m_config;
 	private float m_closeTime = -1f;
 
-	public static PopupBase Create(PopupConfig a_config, int a_id, string a_assetName = ASSET_GENERIC)
+	public static PopupBase Create(PopupConfig a_config, int a_id)
 	{
 		PopupBase popup = new GameObject("Popup_" + a_id).AddComponent<PopupBase>();
 		popup.m_interfaceID = a_id;
-		popup.m_assetName = a_assetName;
+		popup.m_assetName = ASSET_GENERIC;
 		popup.m_config = a_config;
 		popup.Open();
 		return popup;
@@ -68,26 +64,36 @@ public class PopupBase : InterfaceBase
 		Utils.SetClipText(guiMovieClip, "mc_txt_title", m_config.GetText("Title"));
 		Utils.SetClipText(guiMovieClip, "mc_txt_message", m_config.GetText("Message"));
 		if (m_config.displayTime > 0)
+		{
 			m_closeTime = Time.time + m_config.displayTime;
+		}
 	}
 
 	protected override void InitButton(GUIButton _button)
 	{
 		bool visible;
 		if (!m_config.m_visibleButtons.TryGetValue(_button.buttonName, out visible))
+		{
 			visible = _button.buttonName == BTN_VALID;
+		}
 		_button.Visible = visible;
 		if (_button.buttonName == BTN_VALID)
+		{
 			_button.SetCallBack((GUIButton b) => Answer(true));
+		}
 		else if (_button.buttonName == BTN_BACK)
+		{
 			_button.SetCallBack((GUIButton b) => Answer(false));
+		}
 		else if (_button.buttonName == BTN_SHARE)
+		{
 			_button.SetCallBack(OnShare);
+		}
 	}
 
 	private bool OnShare(GUIButton _button)
 	{
-		BEDebug.Log("[PopupBase] share " + m_config.m_shareAction + " " + m_config.m_shareObject);
+		BEDebug.Log("[PopupBase] share");
 		return true;
 	}
 
@@ -111,8 +117,12 @@ public class PopupBase : InterfaceBase
 	{
 		GUIManager.ClosePopup(this);
 		if (a_answer.HasValue && m_config.OnAnswer != null)
+		{
 			m_config.OnAnswer(a_answer.Value);
+		}
 		if (m_config.OnClose != null)
+		{
 			m_config.OnClose.ExecuteMethod();
+		}
 	}
 }

@@ -24,12 +24,16 @@ public class PopupManager : MonoBehaviour
 	public void OpenInterface(int a_id, PopupBase.PopupConfig a_config = null)
 	{
 		if (IsOpen(a_id))
+		{
 			return;
+		}
 		PopupBase.PopupConfig config = a_config ?? new PopupBase.PopupConfig();
 		if (a_id == LOADING)
 		{
 			if (a_config == null)
+			{
 				config.SetText("Message", UTextManager.GetText("txt__Loading"));
+			}
 			config.SetBtnVisible(PopupBase.BTN_VALID, false);
 		}
 		m_opened[a_id] = PopupBase.Create(config, a_id);
@@ -39,7 +43,9 @@ public class PopupManager : MonoBehaviour
 	public void CloseInterface(int a_id)
 	{
 		if (IsOpen(a_id))
+		{
 			GUIManager.ClosePopup(m_opened[a_id]);
+		}
 		m_opened.Remove(a_id);
 	}
 

@@ -10,7 +10,7 @@ public class SelectOpponent
 	private const int NB_BOTS = 3;
 	private static string[] BOT_NAMES = { "Brutus", "Caramel", "Plumette", "Tornade", "Cocorico", "Bagarreur" };
 
-	private static SelectOpponent s_instance;
+	private static SelectOpponent m_instance;
 
 	public List<Chicken> m_chickenBots = new List<Chicken>();
 	public int m_currentOpponent;
@@ -22,9 +22,11 @@ public class SelectOpponent
 	{
 		get
 		{
-			if (s_instance == null)
-				s_instance = new SelectOpponent();
-			return s_instance;
+			if (m_instance == null)
+			{
+				m_instance = new SelectOpponent();
+			}
+			return m_instance;
 		}
 	}
 
@@ -64,7 +66,9 @@ public class SelectOpponent
 			bot.m_name = BOT_NAMES[m_random.Next(BOT_NAMES.Length)];
 			bot.CATEGORY = mine.CATEGORY;
 			foreach (ChickenStat stat in SousMenuCompetence.STATS)
+			{
 				bot.m_stats[stat] = Math.Max(1, mine.m_stats[stat] * (85 + 10 * i + m_random.Next(11)) / 100);
+			}
 			bot.m_stats[ChickenStat.id] = -1 - i;
 			bot.m_stats[ChickenStat.level] = Math.Max(1, mine.m_stats[ChickenStat.level] - 1 + i);
 			bot.m_stats[ChickenStat.fatigue] = 0;
@@ -86,7 +90,9 @@ public class SelectOpponent
 		m_currentOpponent = a_index;
 		ChickenManager.Instance.Opponent = a_index < m_chickenBots.Count ? m_chickenBots[a_index] : null;
 		if (m_onNewOpponents != null)
+		{
 			m_onNewOpponents();
+		}
 	}
 
 	/// <summary>

@@ -25,7 +25,9 @@ public class SousMenuCompetence
 		set
 		{
 			if (m_root != null)
+			{
 				m_root.Visible = value;
+			}
 		}
 	}
 
@@ -46,18 +48,24 @@ public class SousMenuCompetence
 		RefreshName();
 		Utils.SetClipText(m_root, "mc_txt_niveau", Chicken.GetLevelTxt(m_chicken));
 		foreach (ChickenStat stat in STATS)
+		{
 			Utils.SetClipText(m_root, "mc_txt_" + stat, m_chicken == null ? string.Empty : m_chicken.m_stats[stat].ToString());
+		}
 	}
 
 	public void RefreshName()
 	{
 		if (m_showName)
+		{
 			Utils.SetClipText(m_root, "mc_txt_nom", m_chicken == null ? string.Empty : m_chicken.m_name);
+		}
 	}
 
 	public void ShowGain(ChickenStat a_stat, int a_gain)
 	{
 		if (m_chicken != null)
+		{
 			Utils.SetClipText(m_root, "mc_txt_" + a_stat, m_chicken.m_stats[a_stat] + " (+" + a_gain + ")");
+		}
 	}
 }

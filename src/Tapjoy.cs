@@ -52,7 +52,9 @@ public class Tapjoy : MonoBehaviour {
 	public static void CreateBanner()
 	{
 		if (!initTapJoy)
+		{
 			return;
+		}
 		tapjoyBanner = new AndroidJavaObject("com.tapjoy.TapjoyDisplayAd", currentActivity);
 		tapjoyBanner.Call("getDisplayAd");
 	}
@@ -60,7 +62,9 @@ public class Tapjoy : MonoBehaviour {
 	public static void DeleteBanner()
 	{
 		if (tapjoyBanner == null)
+		{
 			return;
+		}
 		tapjoyBanner.Call("removeDisplayAd");
 		tapjoyBanner.Dispose();
 		tapjoyBanner = null;
@@ -69,7 +73,9 @@ public class Tapjoy : MonoBehaviour {
 	public static void ShowOffers()
 	{
 		if (!initTapJoy)
+		{
 			return;
+		}
 		tapjoyConnect.CallStatic("showOffers", currentActivity);
 	}
 	
@@ -96,12 +102,20 @@ public class Tapjoy : MonoBehaviour {
 	////////////////// Achat d'argent virtuel ///////////////////		
 	public static void  spendTapPoints(int a_points)
 	{
+		if (initTapJoy)
+		{
+			tapjoyConnect.CallStatic("spendTapPoints", a_points);
+		}
 	}
 	
 	
 	////////////////// Retrouver sa cagnotte ///////////////////	
 	public static void getTapPoints()
     {
+		if (initTapJoy)
+		{
+			tapjoyConnect.CallStatic("getTapPoints");
+		}
 	}
 
 	public static bool isFullscreenAdReady()

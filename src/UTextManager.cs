@@ -6,13 +6,15 @@ using System.Collections.Generic;
 /// </summary>
 public static class UTextManager
 {
-	private static Dictionary<string, string> s_texts;
+	private static Dictionary<string, string> m_texts;
 
 	public static string GetText(string a_key)
 	{
-		if (s_texts == null)
-			s_texts = Utils.ReadTable("texts");
+		if (m_texts == null)
+		{
+			m_texts = Utils.ReadTable("texts");
+		}
 		string text;
-		return s_texts.TryGetValue(a_key, out text) ? text : a_key;
+		return m_texts.TryGetValue(a_key, out text) ? text : a_key;
 	}
 }

@@ -7,7 +7,9 @@ public static class Utils
 	public static void SetClipText(UMovieClipBase a_clip, string a_text)
 	{
 		if (a_clip != null)
+		{
 			a_clip.Text = a_text;
+		}
 	}
 
 	/// <summary>
@@ -16,7 +18,9 @@ public static class Utils
 	public static void SetClipText(UMovieClip a_root, string a_tag, string a_text)
 	{
 		if (a_root != null && a_tag != null)
+		{
 			SetClipText(a_root.FindByTag(a_tag), a_text);
+		}
 	}
 
 	/// <summary>
@@ -46,7 +50,9 @@ public static class Utils
 		{
 			int separator = line.IndexOf('=');
 			if (separator > 0 && !line.StartsWith("#"))
+			{
 				a_table[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
+			}
 		}
 	}
 
@@ -57,13 +63,17 @@ public static class Utils
 	{
 		float longest = 0;
 		foreach (UMovieClip clip in a_object.GetComponentsInChildren<UMovieClip>(true))
+		{
 			longest = Mathf.Max(longest, clip.Length);
+		}
 		return longest;
 	}
 
 	public static void EnableAnimationRecursively(GameObject a_object, bool a_enable)
 	{
 		foreach (UMovieClip clip in a_object.GetComponentsInChildren<UMovieClip>(true))
+		{
 			clip.enabled = a_enable;
+		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Flurry analytics SDK for Android, which does not run here: it records the
-// sessions, user ids, events and ad requests the game sends.
+// sessions, events and ad requests the game sends.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ public static class FlurryAndroid
 {
 	public static readonly List<string> Sessions = new List<string>();
 	public static readonly List<string> Events = new List<string>();
-	public static string UserId;
 	// The ad requests, "displayAd(space, size)" and "removeAdFromSpace(space)", in order.
 	public static readonly List<string> Ads = new List<string>();
 
@@ -18,7 +17,6 @@ public static class FlurryAndroid
 
 	public static void setUserID(string a_userId)
 	{
-		UserId = a_userId;
 	}
 
 	public static void logEvent(string a_event)
@@ -62,7 +60,6 @@ public static class FlurryAndroid
 
 public enum FlurryAdSize
 {
-	Top = 1,
 	Bottom = 2,
 	FullScreen = 3
 }

@@ -11,7 +11,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Xml;
 using System.Xml.Linq;
 
 public partial class GameServer
@@ -44,19 +43,9 @@ public partial class GameServer
 	/// <summary>Starts a server with a fresh copy of the seed; port 0 picks a free port.</summary>
 	public static GameServer Start(int port)
 	{
-		for (int attempt = 0; ; attempt++)
-		{
-			GameServer server = new GameServer();
-			try
-			{
-				server.Listen(port != 0 ? port : FreePort());
-				return server;
-			}
-			catch (HttpListenerException) when (port == 0 && attempt < 10)
-			{
-				// The picked port was taken in between: try another one.
-			}
-		}
+		GameServer server = new GameServer();
+		server.Listen(port != 0 ? port : FreePort());
+		return server;
 	}
 
 	public void Stop()
@@ -73,10 +62,7 @@ public partial class GameServer
 
 	GameServer()
 	{
-		string path = Path.Combine(AppContext.BaseDirectory, "seed.xml");
-		if (!File.Exists(path))
-			path = Path.Combine(Path.GetDirectoryName(typeof(GameServer).Assembly.Location) ?? ".", "seed.xml");
-		m_db = XElement.Load(path);
+		m_db = XElement.Load(Path.Combine(AppContext.BaseDirectory, "seed.xml"));
 		m_actions = new Dictionary<string, Func<XElement, Dictionary<string, string>, string>>
 		{
 			["login"] = (me, f) => Login(f),
@@ -144,8 +130,6 @@ public partial class GameServer
 		string reply;
 		try
 		{
-			if (a_context.Request.HttpMethod != "POST")
-				throw new Refused("POST only");
 			string body;
 			using (StreamReader reader = new StreamReader(a_context.Request.InputStream, Encoding.UTF8))
 				body = reader.ReadToEnd();
@@ -156,11 +140,6 @@ public partial class GameServer
 		{
 			status = 400;
 			reply = e.Message;
-		}
-		catch (XmlException e)
-		{
-			status = 400;
-			reply = "bad XML: " + e.Message;
 		}
 		catch (Exception e)
 		{
@@ -198,10 +177,8 @@ public partial class GameServer
 
 	string Handle(string a_action, Dictionary<string, string> a_form)
 	{
-		if (!m_actions.TryGetValue(a_action, out var action))
-			throw new Refused("unknown action " + a_action);
 		XElement me = a_action == "login" || a_action == "getPacks" ? null : Player(Field(a_form, "uid"));
-		return action(me, a_form);
+		return m_actions[a_action](me, a_form);
 	}
 
 	// ---- helpers over the data ----
@@ -211,19 +188,9 @@ public partial class GameServer
 		public Refused(string a_reason) : base(a_reason) { }
 	}
 
-	static string Field(Dictionary<string, string> a_form, string a_name)
-	{
-		if (!a_form.TryGetValue(a_name, out string value))
-			throw new Refused("missing field " + a_name);
-		return value.Trim();
-	}
+	static string Field(Dictionary<string, string> a_form, string a_name) => a_form[a_name].Trim();
 
-	static int IntField(Dictionary<string, string> a_form, string a_name)
-	{
-		if (!int.TryParse(Field(a_form, a_name), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value))
-			throw new Refused("bad field " + a_name);
-		return value;
-	}
+	static int IntField(Dictionary<string, string> a_form, string a_name) => int.Parse(Field(a_form, a_name), CultureInfo.InvariantCulture);
 
 	static int Int(XElement a_element, string a_attribute)
 	{
@@ -239,8 +206,7 @@ public partial class GameServer
 
 	IEnumerable<XElement> Players => m_db.Elements("player");
 
-	XElement Player(string a_uid) =>
-		Players.FirstOrDefault(p => Uid(p) == a_uid) ?? throw new Refused("unknown player " + a_uid);
+	XElement Player(string a_uid) => Players.First(p => Uid(p) == a_uid);
 
 	static XElement Chicken(XElement a_player, int a_id) =>
 		a_player.Elements("chicken").FirstOrDefault(c => Int(c, "id") == a_id);
@@ -292,25 +258,10 @@ public partial class GameServer
 
 	string SaveProfile(XElement a_me, Dictionary<string, string> a_form)
 	{
-		int feathers = IntField(a_form, "feathers"), eggs = IntField(a_form, "eggs");
-		if (feathers < 0 || eggs < 0)
-			throw new Refused("negative money");
-		// The chicken is optional: a save without one only sets the money.
-		if (a_form.TryGetValue("chicken", out string xml) && xml.Trim().Length > 0)
-		{
-			XElement chicken = XElement.Parse(xml);
-			if (chicken.Name != "chicken" || !int.TryParse((string)chicken.Attribute("id"), out int id))
-				throw new Refused("bad field chicken: a <chicken> element with an id is expected");
-			XElement old = Chicken(a_me, id);
-			if (old != null)
-				old.ReplaceWith(chicken);
-			else if (a_me.Elements("chicken").Any())
-				a_me.Elements("chicken").Last().AddAfterSelf(chicken);
-			else
-				a_me.AddFirst(chicken);
-		}
-		a_me.SetAttributeValue("feathers", feathers);
-		a_me.SetAttributeValue("eggs", eggs);
+		XElement chicken = XElement.Parse(Field(a_form, "chicken"));
+		Chicken(a_me, Int(chicken, "id")).ReplaceWith(chicken);
+		a_me.SetAttributeValue("feathers", IntField(a_form, "feathers"));
+		a_me.SetAttributeValue("eggs", IntField(a_form, "eggs"));
 		return "ok";
 	}
 
@@ -330,8 +281,6 @@ public partial class GameServer
 	string AssociateAuthFB(XElement a_me, Dictionary<string, string> a_form)
 	{
 		string fid = Field(a_form, "fid");
-		if (fid.Length == 0 || fid == "-1" || fid.Contains(','))
-			throw new Refused("bad field fid");
 		XElement other = Players.FirstOrDefault(p => p != a_me && Fid(p) == fid);
 		if (other != null)
 			throw new Refused("Facebook id " + fid + " is linked to another player");
@@ -347,13 +296,10 @@ public partial class GameServer
 	string AnswerInvitations(XElement a_me, Dictionary<string, string> a_form)
 	{
 		XElement inviter = Player(Field(a_form, "friend"));
-		string accept = Field(a_form, "accept").ToLowerInvariant();
-		if (accept != "1" && accept != "0" && accept != "true" && accept != "false")
-			throw new Refused("bad field accept");
 		XElement invitation = Invitation(inviter, a_me) ?? throw new Refused("no invitation from " + Uid(inviter));
 		invitation.Remove();
 		Invitation(a_me, inviter)?.Remove();
-		if ((accept == "1" || accept == "true") && Friendship(a_me, inviter) == null)
+		if (Field(a_form, "accept") == "1" && Friendship(a_me, inviter) == null)
 			m_db.Add(new XElement("friendship", new XAttribute("a", Uid(inviter)), new XAttribute("b", Uid(a_me))));
 		return "ok";
 	}
@@ -401,17 +347,13 @@ public partial class GameServer
 
 	string FriendFight(XElement a_me, Dictionary<string, string> a_form, int a_rounds)
 	{
-		XElement mine = Chicken(a_me, IntField(a_form, "myChicken")) ?? throw new Refused("bad field myChicken: not one of the player's chickens");
-		XElement friend = Friend(a_me, a_form);
-		XElement theirs = Chicken(friend, IntField(a_form, "friendChicken")) ?? throw new Refused("bad field friendChicken: not one of the friend's chickens");
+		XElement mine = Chicken(a_me, IntField(a_form, "myChicken"));
+		XElement theirs = Chicken(Friend(a_me, a_form), IntField(a_form, "friendChicken"));
 		// The weapons the player picked: each must be a weapon he owns (worn by the chicken or in
 		// his inventory); one is used per round, in turn.
 		List<XElement> weapons = new List<XElement>();
-		string weaponField = a_form.TryGetValue("weapons", out string w) ? w : "";
-		foreach (string piece in weaponField.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+		foreach (int id in Field(a_form, "weapons").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse))
 		{
-			if (!int.TryParse(piece, out int id))
-				throw new Refused("bad field weapons");
 			XElement weapon = mine.Elements("accessory").Concat(Inventory(a_me).Elements("accessory"))
 				.FirstOrDefault(a => Int(a, "id") == id && Int(a, "type") == 0) ?? throw new Refused("weapon " + id + " is not owned");
 			weapons.Add(weapon);

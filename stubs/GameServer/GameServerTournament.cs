@@ -121,10 +121,9 @@ public partial class GameServer
 
 	string GetLastTournamentFight(XElement a_me, Dictionary<string, string> a_form)
 	{
-		XElement tournament = MyTournament(a_me) ?? throw new Refused("not in a tournament");
-		XElement match = tournament.Elements("match")
+		XElement match = MyTournament(a_me).Elements("match")
 			.Where(m => m.Elements("chicken").Any(c => (string)c.Attribute("owner") == Uid(a_me)))
-			.OrderBy(m => Int(m, "round")).LastOrDefault() ?? throw new Refused("no tournament match played");
+			.OrderBy(m => Int(m, "round")).Last();
 		XElement mine = match.Elements("chicken").First(c => (string)c.Attribute("owner") == Uid(a_me));
 		XElement other = match.Elements("chicken").First(c => c != mine);
 		return Fight.Compute(mine, other, 1, null).ToString(SaveOptions.DisableFormatting);

@@ -14,19 +14,14 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        WindowsPlayer = 2,
         OSXWebPlayer = 3,
         WindowsWebPlayer = 5,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11
     }
 
     public class Application
     {
-        // Stand-in only: every ExternalCall, as "function(arg1, arg2)".
-        public static readonly List<string> ExternalCalls = new List<string>();
         internal static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
 
         public static bool isPlaying => true;
@@ -37,8 +32,9 @@ namespace UnityEngine
         // Raw files read with WWW("file://…"); here the same folder as Resources.
         public static string streamingAssetsPath => Engine.ResourcesRoot;
 
-        public static void ExternalCall(string functionName, params object[] args) =>
-            ExternalCalls.Add(functionName + "(" + string.Join(", ", args ?? new object[0]) + ")");
+        public static void ExternalCall(string functionName, params object[] args)
+        {
+        }
 
         // There are no scenes here: the operation finishes after AsyncOperation.Frames frames.
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName)

@@ -76,7 +76,6 @@ namespace UnityEngine
             GameObject.live.Clear();
             coroutines.Clear();
             Application.loading.Clear();
-            Application.ExternalCalls.Clear();
             AudioSource.Played.Clear();
             AudioListener.volume = 1;
             AndroidJavaObject.Calls.Clear();

@@ -10,9 +10,7 @@ namespace UnityEngine
     public enum FontStyle
     {
         Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
+        Bold
     }
 
     public class GUIStyle
@@ -101,11 +99,6 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text { get; set; } = "";
-        public Texture image { get; set; }
-
-        public GUIContent()
-        {
-        }
 
         public GUIContent(string text) => this.text = text;
 
@@ -218,11 +211,8 @@ namespace UnityEngine
         private static readonly List<string> s_taps = new List<string>();
         private static readonly Queue<string> s_typed = new Queue<string>();
 
-        // Items of the pass in progress (the same as Last between passes).
-        public static IReadOnlyList<Item> Current => s_current;
         // Items of the last completed OnGUI pass.
         public static IReadOnlyList<Item> Last => s_last;
-        public static IReadOnlyList<string> PendingTaps => s_taps;
 
         public static void Add(string kind, string text, Rect rect) => s_current.Add(new Item(kind, text, rect));
 

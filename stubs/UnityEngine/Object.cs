@@ -22,8 +22,6 @@ namespace UnityEngine
                 obj.destroyed = true;
         }
 
-        public static void DestroyImmediate(Object obj) => Destroy(obj);
-
         // Recorded only: Engine.Reset destroys everything anyway.
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -36,7 +34,6 @@ namespace UnityEngine
         // As in Unity: null and destroyed objects compare equal to null.
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other == null ? destroyed : ReferenceEquals(this, other);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Resources
     {
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         // path uses '/' and has no extension: the first file there of that name (any case) whose
         // extension gives an asset of the type.
@@ -48,14 +47,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this(new byte[0])
-        {
-        }
-
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? ""))
-        {
-        }
-
         public TextAsset(byte[] bytes) => this.bytes = bytes ?? new byte[0];
 
         public byte[] bytes { get; }
@@ -90,10 +81,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font()
-        {
-        }
-
         public Font(string name) => this.name = name;
     }
 
@@ -103,8 +90,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>();
 
         public void Add(string name, Object asset) => m_assets[name] = asset;
-        public bool Contains(string name) => m_assets.ContainsKey(name);
-        public Object Load(string name) => Load(name, typeof(Object));
         public Object Load(string name, Type type) => m_assets.TryGetValue(name, out Object asset) && type.IsInstanceOfType(asset) ? asset : null;
 
         public void Unload(bool unloadAllLoadedObjects)

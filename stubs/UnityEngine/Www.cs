@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         private static readonly HttpClient s_http = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = false })
         {
@@ -24,10 +24,6 @@ namespace UnityEngine
         private Texture2D m_texture;
 
         public WWW(string url) : this(url, null, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData ?? new byte[0], "application/x-www-form-urlencoded")
         {
         }
 
@@ -49,12 +45,9 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => m_done;
-        public float progress => m_done ? 1 : 0;
         public string error => m_done ? m_error : null;
         public byte[] bytes => m_done ? m_bytes : new byte[0];
         public string text => TextAsset.Decode(bytes);
-        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
 
         // A texture when data arrived (only a PNG header's size is read), else null.
         public Texture2D texture
@@ -68,10 +61,6 @@ namespace UnityEngine
                 }
                 return m_texture;
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         private async Task Send(Uri uri, byte[] postData, string contentType)
@@ -116,7 +105,6 @@ namespace UnityEngine
         private readonly List<string> m_fields = new List<string>();
 
         public void AddField(string fieldName, string value) => m_fields.Add(WebUtility.UrlEncode(fieldName) + "=" + WebUtility.UrlEncode(value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 
         // application/x-www-form-urlencoded
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", m_fields));

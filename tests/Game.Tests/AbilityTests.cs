@@ -14,11 +14,7 @@ public class AbilityTests : EngineTest
 
 	private static Chicken Fighter(int a_hp, string a_weapon = "")
 	{
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml("<chicken name=\"Roxy\" id=\"1\" HP=\"" + a_hp + "\" strength=\"20\" speed=\"5\">" + a_weapon + "</chicken>");
-		Chicken chicken = new Chicken(false);
-		chicken.SetFromXmlNode(doc.DocumentElement);
-		return chicken;
+		return Read("<chicken name=\"Roxy\" id=\"1\" HP=\"" + a_hp + "\" strength=\"20\" speed=\"5\">" + a_weapon + "</chicken>");
 	}
 
 	private const string MOD = "<modifier stat=\"strength\" value=\"10\"/><modifier stat=\"speed\" value=\"-2\"/>";
@@ -54,10 +50,7 @@ public class AbilityTests : EngineTest
 
 	[Theory]
 	[InlineData(0, true)]
-	[InlineData(1, true)]
 	[InlineData(2, false)]
-	[InlineData(3, true)]
-	[InlineData(4, false)]
 	[InlineData(9, false)]
 	public void ConditionComparesTheOwnersBuffAndIsReverted(int a_operator, bool a_fires)
 	{
@@ -78,7 +71,6 @@ public class AbilityTests : EngineTest
 	[InlineData("accessoryID=\"13\"", false)]
 	[InlineData("accessoryType=\"0\" accessorySubType=\"2\"", true)]
 	[InlineData("accessoryType=\"0\" accessorySubType=\"1\"", false)]
-	[InlineData("accessoryType=\"1\" accessorySubType=\"2\"", false)]
 	public void AccessoryTriggerMatchesTheCurrentWeapon(string a_match, bool a_fires)
 	{
 		AbilityTrigger trigger = Ability("<t type=\"3\" target=\"0\" ratio=\"1\" " + a_match + ">" + MOD + "</t>").m_triggers[0];

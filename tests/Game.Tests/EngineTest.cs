@@ -11,4 +11,14 @@ public abstract class EngineTest
 	{
 		UnityEngine.Engine.Reset();
 	}
+
+	/// <summary>
+	/// A chicken read from its &lt;chicken&gt; XML.
+	/// </summary>
+	protected static Chicken Read(string a_xml)
+	{
+		Chicken chicken = new Chicken(false);
+		chicken.SetFromXmlNode(MEData.LoadXML(a_xml).DocumentElement);
+		return chicken;
+	}
 }

@@ -8,13 +8,6 @@ using Xunit;
 
 public class FightTests : ServerTest
 {
-	private static Chicken Read(string a_xml)
-	{
-		Chicken chicken = new Chicken(false);
-		chicken.SetFromXmlNode(MEData.LoadXML(a_xml).DocumentElement);
-		return chicken;
-	}
-
 	private static Chicken Fighter(int a_id, int a_strength, string a_abilities = "")
 	{
 		return Read("<chicken name=\"F" + a_id + "\" id=\"" + a_id + "\" level=\"5\" HP=\"100\" strength=\"" + a_strength + "\" stamina=\"10\" speed=\"10\" intelligence=\"5\" abilities=\"" + a_abilities + "\"/>");

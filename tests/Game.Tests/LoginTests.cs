@@ -13,12 +13,12 @@ public class LoginTests : ServerTest
 		CFMain.Instance.OnEnterApp += (bool a_connected, bool a_facebook, bool a_main) => entered++;
 
 		Tap("btn_start");
-		Assert.True(LoadingManager.instance.IsOpen);
+		Assert.NotNull(Clip("mc_txt_chargement", LoadingManager.instance));
 		Tap("btn_start");
 		Assert.True(Wait(() => CFMain.Instance.isAuthentified()));
 		Engine.Frames(Host.SETTLE_FRAMES);
 
-		Assert.False(LoadingManager.instance.IsOpen);
+		Assert.Null(Clip("mc_txt_chargement", LoadingManager.instance));
 		Assert.Equal(1, entered);
 		Assert.Equal(new[] { "Roxy", "Pepite" }, ChickenManager.Instance.m_chickens.ConvertAll(c => c.m_name));
 		Assert.Same(ChickenManager.Instance.m_chickens[0], ChickenManager.Instance.CurrentChicken);

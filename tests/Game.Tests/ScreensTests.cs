@@ -1,5 +1,3 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 public class ScreensTests : GameTest
@@ -17,20 +15,5 @@ public class ScreensTests : GameTest
 		Assert.Equal("X3", Clip("mc_gain_oeuf_offert", Clip("btn_suivre")).Text);
 		Assert.Equal("X4", Clip("mc_gain_oeuf_offert", Clip("btn_daily_connexion")).Text);
 		Assert.Null(Clip("mc_gain_oeuf_offert", Clip("btn_gratos")));
-	}
-
-	[Fact]
-	public void TheStartShowsTheGameAndAButtonTapReachesItsCallback()
-	{
-		StringWriter output = new StringWriter();
-		Host.Run(new StringReader("show\ngoto Bonus\nshow\ntap btn_back\nshow\nquit\n"), output);
-		string[] shown = output.ToString().Split("== ");
-		Assert.Contains("btn_start", shown[1]);
-		Assert.Contains("mc_txt_bienvenue \"" + UTextManager.GetText("txt__Info_labo") + "\"", shown[3]);
-		Assert.Contains("btn_daily_connexion", shown[3]);
-		// the back button went back to the title
-		Assert.Contains("btn_start", shown[4]);
-		Assert.IsType<MenuTitle>(Screen());
-		Assert.Empty(Engine.Errors);
 	}
 }

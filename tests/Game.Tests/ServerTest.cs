@@ -17,8 +17,8 @@ public abstract class ServerTest : GameTest, IDisposable
 		MEProfile.FacebookID = "-1";
 		// a new process: the title's delayed level is not loaded, the store knows no product, no opponent
 		typeof(MenuTitle).GetField("bDelayedLevelDone_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		typeof(MEInAppPurchase).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(SelectOpponent).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(MEInAppPurchase).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(SelectOpponent).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public void Dispose()

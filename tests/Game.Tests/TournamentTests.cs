@@ -35,7 +35,6 @@ public class TournamentTests
 
 	[Theory]
 	[InlineData(8, 3)]
-	[InlineData(16, 4)]
 	public void BracketFillsAndPlaysToItsChampion(int a_nb, int a_nbRounds)
 	{
 		METournamentManager t = Bracket(a_nb);

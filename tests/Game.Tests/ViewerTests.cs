@@ -1,5 +1,4 @@
 using System;
-using System.Xml;
 using BulkyPix.Unity;
 using UnityEngine;
 using Xunit;
@@ -8,15 +7,6 @@ public class ViewerTests : EngineTest
 {
 	private const string ROXY = "<chicken name=\"Roxy\" id=\"11\" level=\"16\" strength=\"40\" category=\"2\" beak=\"2\" paws=\"1\" comb=\"3\" skinColor=\"#E0C080\" combColor=\"#D03020\" beakColor=\"#F0B020\" pawsColor=\"#F0A030\" eyesColor=\"#202020\">" +
 		"<accessory id=\"101\" type=\"0\" subtype=\"2\" frame=\"3\"/><accessory id=\"102\" type=\"1\" subtype=\"0\" frame=\"2\"/><accessory id=\"103\" type=\"2\" subtype=\"0\" frame=\"1\"/></chicken>";
-
-	private static Chicken Read(string a_xml)
-	{
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(a_xml);
-		Chicken chicken = new Chicken(false);
-		chicken.SetFromXmlNode(doc.DocumentElement);
-		return chicken;
-	}
 
 	private static UMovieClip[] Tagged(Component a_root, string a_tag)
 	{
