@@ -30,6 +30,9 @@ public class CFMain : MonoBehaviour
 		new GameObject("ChickenFight").AddComponent<ChickenFight>();
 		MEMenu menu = MEMenu.Check();
 		menu.m_startPage = m_startMenu.ToString();
+		// while an IMGUI popup is up, the SWF screen behind it takes no tap
+		menu.OnPopupActive = MEInput.GUILockInputs;
+		menu.OnPopupUnActive = MEInput.GUIUnlockInputs;
 		// the friends pages share FriendsManager, on the menu; Facebook knows this device's user
 		menu.gameObject.AddComponent<FriendsManager>();
 		MEPage.Create(menu.transform, GUIConstants.MenuType.FriendsList.ToString());
@@ -110,6 +113,11 @@ public class CFMain : MonoBehaviour
 	private void OnLoginError(string a_error)
 	{
 		m_authentified = false;
+		// from the title, the title opens again and takes a new start
+		if (GUIManager.Instance.m_currentMenu is MenuTitle)
+		{
+			GUIManager.GotoMenu(GUIConstants.MenuType.Title, false);
+		}
 		MEMenu.AddPopup(UTextManager.GetText("txt__Error"), a_error, MEPopupType.Alert);
 	}
 }

@@ -81,7 +81,7 @@ public class GUIButton : MonoBehaviour
 
 	void OnMouseUpAsButton()
 	{
-		if (!IsEnabled() || !MEMenu.IsReady)
+		if (!IsEnabled() || !MEMenu.IsReady || MEInput.Locked)
 			return;
 		MEMenu.LockInputs();
 		if (m_onClick != null)

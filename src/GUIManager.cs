@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,6 +51,8 @@ public class GUIManager : MonoBehaviour
 	public GUIConstants.MenuType? m_requestedMenu;
 	public MenuBase m_currentMenu;
 	public List<PopupBase> m_popups = new List<PopupBase>();
+	// the SWF popups waiting for the shown one to close, one shown at a time
+	private List<PopupBase.PopupConfig> m_waitingPopups = new List<PopupBase.PopupConfig>();
 	private Dictionary<GUIConstants.HudType, InterfaceBase> m_huds = new Dictionary<GUIConstants.HudType, InterfaceBase>();
 
 	void Awake()
@@ -128,7 +131,18 @@ public class GUIManager : MonoBehaviour
 		}
 		int count = history.Count;
 		GotoMenu(target, false);
-		history.RemoveRange(count, history.Count - count);
+		Instance.StartCoroutine(Instance.DropHistoryFrom(count));
+	}
+
+	// drops what going back added to the history, once a page fading out has no more use of it
+	// (MEMenu.FadeOutCompleted reads it)
+	private IEnumerator DropHistoryFrom(int a_count)
+	{
+		while (MEMenu.Status == MENU_STATUS_t.FADEOUT)
+		{
+			yield return null;
+		}
+		m_previousMenus.RemoveRange(a_count, m_previousMenus.Count - a_count);
 	}
 
 	public static GUIConstants.MenuType GetPreviousMenu()
@@ -138,14 +152,21 @@ public class GUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Opens a SWF popup with the PopupConfig given first; a_closeOthers closes the open ones first.
+	/// Opens a SWF popup with the PopupConfig given first, once no other is shown; a_closeOthers
+	/// closes the open and waiting ones first.
 	/// </summary>
 	public static void OpenPopup(GUIConstants.PopupType a_type, bool a_closeOthers, params object[] a_params)
 	{
 		if (a_closeOthers)
 		{
+			Instance.m_waitingPopups.Clear();
 			foreach (PopupBase popup in Instance.m_popups.ToArray())
 				ClosePopup(popup);
+		}
+		if (Instance.m_popups.Count > 0)
+		{
+			Instance.m_waitingPopups.Add((PopupBase.PopupConfig)a_params[0]);
+			return;
 		}
 		Instance.m_popups.Add(PopupBase.Create((PopupBase.PopupConfig)a_params[0], (int)a_type));
 	}
@@ -187,6 +208,12 @@ public class GUIManager : MonoBehaviour
 		Instance.m_popups.Remove(a_popup);
 		if (a_popup != null)
 			a_popup.Close();
+		if (Instance.m_popups.Count == 0 && Instance.m_waitingPopups.Count > 0)
+		{
+			PopupBase.PopupConfig next = Instance.m_waitingPopups[0];
+			Instance.m_waitingPopups.RemoveAt(0);
+			OpenPopup(GUIConstants.PopupType.Generic, false, next);
+		}
 	}
 
 	public static InterfaceBase OpenHud(GUIConstants.HudType a_type)

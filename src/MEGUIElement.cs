@@ -31,7 +31,7 @@ public class MEGUIElement
 		}
 		else if (m_button != null)
 		{
-			if (GUI.Button(rect, m_text))
+			if (GUI.Button(rect, m_text) && MEMenu.StatusClickable(false))
 				m_button.ExecuteMethod();
 		}
 		else if (!string.IsNullOrEmpty(m_text))

@@ -1,5 +1,6 @@
 /// <summary>
-/// Whether the current IMGUI page keeps touches from reaching the game behind it.
+/// Whether the current IMGUI page or popup keeps touches from reaching the game behind it (GUIButton
+/// ignores them while it is set).
 /// </summary>
 public static class MEInput
 {

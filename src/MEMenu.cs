@@ -559,6 +559,7 @@ public class MEMenu : MonoBehaviour
     // branch set it.
     if (m_menuStatus != MENU_STATUS_t.FADEOUT)
     {
+      Instance.ActivePage();
       a_page.Active();
     }
 
@@ -891,7 +892,8 @@ public class MEMenu : MonoBehaviour
     if (MESound.Instance.m_popUpSound != null)
       MESound.PlayOneShot(MESound.Instance.m_popUpSound,1f);
     
-    if (Instance.OnPopupActive != null) Instance.OnPopupActive();
+    // Called without a null check, so OnPopupActive must be assigned before any popup is queued.
+    Instance.OnPopupActive();
     
     return newPopup;
   }

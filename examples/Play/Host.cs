@@ -29,30 +29,38 @@ public static class Host
 		{
 			string[] words = line.Trim().Split(new[] { ' ' }, 2);
 			string arg = words.Length > 1 ? words[1] : string.Empty;
-			switch (words[0])
+			try
 			{
-				case "goto":
-					GUIManager.GotoMenu(arg);
-					break;
-				case "tap":
-					Tap(arg);
-					break;
-				case "type":
-					GUIRecord.Type(arg);
-					break;
-				case "frames":
-					Frames(int.Parse(arg));
-					continue;
-				case "show":
-					a_output.Write(Show());
-					continue;
-				case "quit":
-					return;
-				case "":
-					continue;
-				default:
-					a_output.WriteLine("commands: goto <menu or page>, tap <button or text>, type <text>, frames <n>, show, quit");
-					continue;
+				switch (words[0])
+				{
+					case "goto":
+						GUIManager.GotoMenu(arg);
+						break;
+					case "tap":
+						Tap(arg);
+						break;
+					case "type":
+						GUIRecord.Type(arg);
+						break;
+					case "frames":
+						Frames(int.Parse(arg));
+						continue;
+					case "show":
+						a_output.Write(Show());
+						continue;
+					case "quit":
+						return;
+					case "":
+						continue;
+					default:
+						a_output.WriteLine("commands: goto <menu or page>, tap <button or text>, type <text>, frames <n>, show, quit");
+						continue;
+				}
+			}
+			catch (Exception e)
+			{
+				// as the engine does for a frame: the exception is printed and the next command read
+				Console.Error.WriteLine("[Exception] in " + line + ": " + e);
 			}
 			Frames(SETTLE_FRAMES);
 		}

@@ -11,6 +11,7 @@ public abstract class GameTest : EngineTest
 	{
 		MEMenu.m_popupList.Clear();
 		MEMenu.m_delayedPage.Clear();
+		MEInput.GUIUnlockInputs();
 	}
 
 	protected static void Start()

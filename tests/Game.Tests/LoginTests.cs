@@ -29,7 +29,7 @@ public class LoginTests : ServerTest
 	}
 
 	[Fact]
-	public void WithoutTheServerTheErrorPopupShowsAndNobodyIsSignedIn()
+	public void WithoutTheServerTheErrorPopupShowsThenTheTitleSignsInOnceItIsUp()
 	{
 		m_server.Stop();
 		Start();
@@ -38,6 +38,12 @@ public class LoginTests : ServerTest
 		Assert.Equal(UTextManager.GetText("txt__Error"), PopupTitle());
 		Assert.False(CFMain.Instance.isAuthentified());
 		Assert.IsType<MenuTitle>(Screen());
+
+		m_server = GameServer.Start(0);
+		MEngine.Instance.m_serverUrl = m_server.Url;
+		Engine.Frames(Host.SETTLE_FRAMES);
+		Tap("btn_start");
+		Assert.True(Wait(() => CFMain.Instance.isAuthentified()));
 	}
 
 	[Fact]
@@ -79,6 +85,7 @@ public class LoginTests : ServerTest
 		ChickenPayment.Instance.buyItem(feathers);
 		Assert.Equal(UTextManager.GetText("txt__PaymentCancel"), PopupTitle());
 		Assert.Equal(5000, ChickenManager.Instance.m_feathers);
+		GUIManager.ClosePopup(GUIManager.Instance.m_popups[0]);
 
 		AndroidBilling.PayNextPurchase();
 		ChickenPayment.Instance.buyItem(feathers);

@@ -80,6 +80,26 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void APageButtonDoesNothingWhileAPopupIsUp()
+	{
+		Start();
+		MEPage main = MEPage.Create(MEMenu.Instance.transform, "Main");
+		main.m_elementsList.Add(new MEGUIElement { m_text = "Back", m_button = MEAction.Bind(GUIManager.Instance, "GoBackMenu") });
+		GUIManager.GotoMenu("Main");
+		GUIManager.GotoMenu(GUIConstants.MenuType.Bonus);
+		GUIManager.GotoMenu("Main");
+		GUIRecord.Tap("Back");
+		Engine.Frame();
+		Assert.IsType<MenuFreeMoney>(Screen());
+
+		GUIManager.GotoMenu("Main");
+		MEMenu.AddPopup("Wait", "Loading", MEPopupType.Transition);
+		GUIRecord.Tap("Back");
+		Engine.Frame();
+		Assert.Same(main, MEMenu.pageActive);
+	}
+
+	[Fact]
 	public void PopupsShowAnswerAndClose()
 	{
 		Start();
