@@ -83,7 +83,7 @@ public class GUIButton : MonoBehaviour
 
 	void OnMouseUpAsButton()
 	{
-		if (!IsEnabled() || !MEMenu.IsReady)
+		if (!IsEnabled() || !MEMenu.IsReady || MEInput.Locked)
 		{
 			return;
 		}
