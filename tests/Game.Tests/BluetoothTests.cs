@@ -103,11 +103,7 @@ public class BluetoothTests : ServerTest
 		Assert.True(Wait(() => Screen() is MenuFightingPage && ChickenFight.Instance.m_playing));
 		Assert.True(Engine.FramesUntil(() => !ChickenFight.Instance.m_playing, 20000));
 		Assert.Equal(11, ChickenFight.Instance.m_player.m_stats[ChickenStat.id]);
-		Engine.FramesUntil(() => false, 20, 5);
-		manager.m_feathers = 0;
-		CFMain.Instance.autoLogin(false);
-		Assert.True(Wait(() => manager.m_feathers != 0));
-		Engine.Frames(20);
+		SignInAgain();
 		Assert.Equal(saved, new[] { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] });
 		Assert.Empty(Engine.Errors);
 	}

@@ -115,13 +115,7 @@ public class FriendsTests : ServerTest
 		Assert.True(Engine.FramesUntil(() => !ChickenFight.Instance.m_playing, 3000));
 		int[] won = { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] };
 		Assert.True(won[0] > feathers && won[1] > evaluation);
-		Engine.FramesUntil(() => false, 20, 5);
-
-		// signing in again reads back what the server saved
-		manager.m_feathers = 0;
-		CFMain.Instance.autoLogin(false);
-		Assert.True(Wait(() => manager.m_feathers != 0));
-		Engine.Frames(20);
+		SignInAgain();
 		Assert.Equal(won, new[] { manager.m_feathers, manager.CurrentChicken.m_stats[ChickenStat.evaluation] });
 		Assert.Empty(Engine.Errors);
 	}

@@ -54,12 +54,8 @@ public class LoginTests : ServerTest
 		int strength = ChickenManager.Instance.CurrentChicken.m_stats[ChickenStat.strength];
 		ChickenManager.AddLowMoney(-300);
 		Assert.Equal(4700, ChickenManager.Instance.m_feathers);
-		Engine.FramesUntil(() => false, 20, 5);
 
-		ChickenManager.Instance.m_feathers = 0;
-		CFMain.Instance.autoLogin(false);
-		Assert.True(Wait(() => ChickenManager.Instance.m_feathers != 0));
-		Engine.Frames(20);
+		SignInAgain();
 		Assert.Equal(4700, ChickenManager.Instance.m_feathers);
 		Assert.Equal(strength, ChickenManager.Instance.CurrentChicken.m_stats[ChickenStat.strength]);
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Tests against the game's server stand-in, started in process on a free port: the settings'
@@ -41,6 +42,18 @@ public abstract class ServerTest : GameTest, IDisposable
 		if (!Wait(() => CFMain.Instance.isAuthentified()))
 			throw new Exception("not signed in");
 		Engine.Frames(Host.SETTLE_FRAMES);
+	}
+
+	/// <summary>
+	/// Lets the saves land, then signs in again: what the player holds is what the server saved.
+	/// </summary>
+	protected static void SignInAgain()
+	{
+		Engine.FramesUntil(() => false, 20, 5);
+		ChickenManager.Instance.m_feathers = 0;
+		CFMain.Instance.autoLogin(false);
+		Assert.True(Wait(() => ChickenManager.Instance.m_feathers != 0));
+		Engine.Frames(20);
 	}
 
 	protected static string PopupTitle()
