@@ -140,9 +140,9 @@ public class ChickenScreensTests : ServerTest
 		Tap("btn_quit");
 		Assert.Null(Manager.m_tournament);
 		Assert.False(Clip("btn_regarder_combat").GetComponent<GUIButton>().IsEnabled());
-		Engine.FramesUntil(() => false, 20, 5);
+		Assert.True(RequestsAnswered());
 		Manager.LoadTournament();
-		Engine.FramesUntil(() => false, 30, 5);
+		Assert.True(RequestsAnswered());
 		Assert.Null(Manager.m_tournament);
 	}
 }

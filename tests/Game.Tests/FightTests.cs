@@ -83,6 +83,7 @@ public class FightTests : ServerTest
 	{
 		SignIn();
 		ChickenManager manager = ChickenManager.Instance;
+		Assert.True(Wait(() => manager.CanWatchLastTournamentMatch()));
 		int evaluation = manager.CurrentChicken.m_stats[ChickenStat.evaluation], feathers = manager.m_feathers;
 		XmlDocument fight = ChickenFight.Instance.GenerateFight(manager.CurrentChicken, manager.Opponent, true, FightType.ONE_FIGHT);
 		List<ChickenAction> actions = ChickenFight.ReadActions(fight);
@@ -113,8 +114,8 @@ public class FightTests : ServerTest
 		Assert.Null(MenuManager.instance.m_chickenDisplayerOpponent.GetComponent<ChickenGraphicsSWF>().m_viewer);
 		Assert.Null(GUIManager.GetHud(GUIConstants.HudType.Fight));
 
-		// the tournament's watch button replays the player's last match
-		Engine.Frames(Host.SETTLE_FRAMES);
+		// the tournament's watch button replays the player's last match (its announcement closed first)
+		Tap("btn_valid", GUIManager.Instance.m_popups[0]);
 		Tap("btn_regarder_combat");
 		Assert.True(Wait(() => Screen() is MenuFightingPage));
 		Assert.Equal(1031, manager.Opponent.m_stats[ChickenStat.id]);

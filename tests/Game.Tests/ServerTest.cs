@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -45,11 +47,21 @@ public abstract class ServerTest : GameTest, IDisposable
 	}
 
 	/// <summary>
+	/// Until every request sent has its reply (requests are CFMain's coroutines).
+	/// </summary>
+	protected static bool RequestsAnswered()
+	{
+		IList coroutines = (IList)typeof(Engine).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		FieldInfo owner = typeof(Coroutine).GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
+		return Wait(() => !coroutines.Cast<object>().Any(c => owner.GetValue(c) == CFMain.Instance));
+	}
+
+	/// <summary>
 	/// Lets the saves land, then signs in again: what the player holds is what the server saved.
 	/// </summary>
 	protected static void SignInAgain()
 	{
-		Engine.FramesUntil(() => false, 20, 5);
+		Assert.True(RequestsAnswered());
 		ChickenManager.Instance.m_feathers = 0;
 		CFMain.Instance.autoLogin(false);
 		Assert.True(Wait(() => ChickenManager.Instance.m_feathers != 0));
