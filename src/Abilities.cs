@@ -86,7 +86,7 @@ public class AbilityTrigger
         // ratio
         if (m_life != AbilityLife.BEGINNING)
         {
-            m_ratio = float.Parse(a_node.Attributes["ratio"].Value);
+            m_ratio = float.Parse(a_node.Attributes["ratio"].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // Duration and occurrence settings are read only for PROBABILITY and BEGINNING; other
@@ -304,9 +304,9 @@ public class AbilityTrigger
 
         if (m_occur == AbilityOccur.UNDEFINED)
         {
-            // UnityEngine.Random.Range with int arguments excludes the maximum, so rangeMinOccur 1
-            // and rangeMaxOccur 3 yield 1 or 2 occurrences.
-            m_nbOccur = UnityEngine.Random.Range(m_minRangeOccur, m_maxRangeOccur);
+            // UnityEngine.Random.Range with int arguments excludes the maximum, hence the + 1:
+            // rangeMinOccur 1 and rangeMaxOccur 3 yield 1, 2 or 3 occurrences.
+            m_nbOccur = UnityEngine.Random.Range(m_minRangeOccur, m_maxRangeOccur + 1);
         }
 
         // Counters reset on every activation so a new fight starts with a full set of occurrences.

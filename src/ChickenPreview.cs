@@ -35,6 +35,7 @@ public class ChickenPreview
         if (m_ChickenViewer != null)
         {
             m_ChickenViewer.Release();
+            Object.Destroy(m_ChickenViewer.gameObject);
         }
 		m_ChickenViewer = null;
         m_menuSkills = null;

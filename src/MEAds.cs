@@ -212,9 +212,6 @@ public class MEAds : MonoBehaviour
             case ADS_REGIE_t.FLURRY: FlurryAppCircle.showFullScreenAd(string.Empty); break;
             case ADS_REGIE_t.TAPJOY: Tapjoy.ShowOffers(); break;
         }
-        // Overwrites the banner owner, so a following DeleteBanner targets this network, not the
-        // one that showed the banner.
-        m_lastBannerRegie = a_regie;
     }
 }
 ///////////////////////////////////////////////////////////////////////////////////////////////

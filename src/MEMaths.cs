@@ -44,9 +44,9 @@ public static class MEMaths
         // -3 along the normal.
         distance *= -1;
 
-        // The normal is normalised here, so the move length is the raw distance even if
-        // planeNormal is not unit length.
-        Vector3 translationVector = SetVectorLength(planeNormal, distance);
+        // The normal is normalised here, so the distance is divided by its length: the move is the
+        // true distance even if planeNormal is not unit length.
+        Vector3 translationVector = SetVectorLength(planeNormal, distance / planeNormal.magnitude);
 
         return point + translationVector;
     }

@@ -709,7 +709,7 @@ public class MEMenu : MonoBehaviour
   {
     if (m_popupList != null)
     {
-      foreach (MEPopup popup in m_popupList)
+      foreach (MEPopup popup in m_popupList.ToArray())
       {
         if (popup.type == MEPopupType.Transition)
         {

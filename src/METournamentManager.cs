@@ -86,8 +86,8 @@ public class METournamentManager{
                 break;
             }
         }
-        // Throws if the player is in no first-round match, because hisMatch stays null.
-        if (hisMatch.m_next == null)
+        // A player in no first-round match leaves hisMatch null and is not counted out.
+        if (hisMatch != null && hisMatch.m_next == null)
         {
             BEDebug.Log("Le match etait la finale");
             PlayerIsOut = true;

@@ -283,7 +283,7 @@ public class MenuFighterSelection : MenuBase
         {
             _button.Visible = false;
         }
-        else if (!_button.Visible)
+        else if (!SelectOpponent.Instance.IsFightOfType(FightType.DEATH_FRIENDS) && !_button.Visible)
         {
             _button.Visible = true;
         }

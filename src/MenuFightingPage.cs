@@ -99,6 +99,7 @@ public class MenuFightingPage : MenuBase
             cgsOpponent.Init();
 
             cgsPlayer.ResetDisplay(false, false);
+            cgsOpponent.ResetDisplay(false, false);
         }
     }
 

@@ -459,7 +459,7 @@ public class MenuFriendsFacebook : MenuBase
     {
       generateValidChickenList();
     }
-    if (m_currentChicken == null && m_validChickenIndexList.Count > m_indexChicken)
+    if (m_currentChicken == null && m_validChickenIndexList != null && m_validChickenIndexList.Count > m_indexChicken)
     {
       m_currentChicken = m_currentFriend.m_chickens[m_validChickenIndexList[m_indexChicken]];
     }

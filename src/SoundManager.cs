@@ -50,8 +50,8 @@ public class SoundManager : MonoBehaviour
 
 	public void PreloadSound(List<string> toPreload)
 	{
-		PreloadOver = false;
-		_soundsToLoad = toPreload.Count;
+		_soundsToLoad = toPreload.FindAll(a_name => a_name != null && a_name != string.Empty).Count;
+		PreloadOver = (_soundsToLoad == 0);
 		foreach(string name in toPreload)
 		{
 			LoadSFX(name, OnSoundLoaded, OnSoundLoadError);					
@@ -254,6 +254,8 @@ public class SoundManager : MonoBehaviour
 		if (this.audio != null)
 		{		
 		m_Sfx.clip = clip;
+		m_Sfx.loop = true;
+		m_Sfx.Play();
 		}
     }
 	

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using Xunit;
 
@@ -8,7 +9,17 @@ public class AbilityTests : EngineTest
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml("<ability id=\"4\" name=\"Rage\">" + a_triggers + "</ability>");
 		ChickenAbility ability = new ChickenAbility();
-		ability.setFromXml(doc.DocumentElement);
+		// read on a phone whose language writes decimals with a comma
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+		try
+		{
+			ability.setFromXml(doc.DocumentElement);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		return ability;
 	}
 
@@ -88,7 +99,7 @@ public class AbilityTests : EngineTest
 		ChickenAbility ability = Ability(
 			"<t type=\"0\" target=\"0\" duration=\"1\" nbTurn=\"2\" occur=\"1\" nbOccur=\"2\">" + MOD + "</t>" +
 			"<t type=\"1\" target=\"0\" ratio=\"1\" duration=\"2\" rangeMin=\"1\" rangeMax=\"3\" occur=\"3\">" + MOD + "</t>" +
-			"<t type=\"1\" target=\"0\" ratio=\"1\" duration=\"0\" occur=\"2\" rangeMinOccur=\"2\" rangeMaxOccur=\"3\">" + MOD + "</t>");
+			"<t type=\"1\" target=\"0\" ratio=\"1\" duration=\"0\" occur=\"2\" rangeMinOccur=\"2\" rangeMaxOccur=\"2\">" + MOD + "</t>");
 		AbilityTrigger fixedOccur = ability.m_triggers[0], infinite = ability.m_triggers[1], drawn = ability.m_triggers[2];
 		Assert.Equal(new[] { 2, 1, 3 }, new[] { fixedOccur.m_nbTurn, infinite.m_minRangeD, infinite.m_maxRangeD });
 		Chicken me = Fighter(100), him = Fighter(100);

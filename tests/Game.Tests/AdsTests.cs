@@ -36,17 +36,18 @@ public class AdsTests : ServerTest
 		MEAds.DisplayBanner(MEAds.ADS_REGIE_t.TAPJOY);
 		MEAds.DeleteBanner();
 		MEAds.DisplayBanner(MEAds.ADS_REGIE_t.MOPUB);
+		// offers on another network leave the banner to its own
+		MEAds.ShowForWinMoney(MEAds.ADS_REGIE_t.TAPJOY);
 		MEAds.DeleteBanner();
 		MEAds.DeleteBanner();
 		MEAds.DisplayIntersticial(MEAds.ADS_REGIE_t.MOPUB);
-		MEAds.ShowForWinMoney(MEAds.ADS_REGIE_t.TAPJOY);
 		int start = AndroidJavaObject.Calls.IndexOf("com.tapjoy.TapjoyConnect.requestTapjoyConnect(, TAPJOY-APP-ID, TAPJOY-SECRET-KEY)") + 1;
 		Assert.Equal(new[] {
 			"new com.tapjoy.TapjoyDisplayAd()", "com.tapjoy.TapjoyDisplayAd.getDisplayAd()", "com.tapjoy.TapjoyDisplayAd.removeDisplayAd()",
 			"new com.prime31.MoPubPlugin()", "com.prime31.MoPubPlugin.createBanner(MOPUB-AD-UNIT-ID)",
+			"com.tapjoy.TapjoyConnect.showOffers()",
 			"new com.prime31.MoPubPlugin()", "com.prime31.MoPubPlugin.destroyBanner()",
-			"new com.prime31.MoPubPlugin()", "com.prime31.MoPubPlugin.showInterstitialAd(MOPUB-AD-UNIT-ID)",
-			"com.tapjoy.TapjoyConnect.showOffers()" }, AndroidJavaObject.Calls.GetRange(start, AndroidJavaObject.Calls.Count - start));
+			"new com.prime31.MoPubPlugin()", "com.prime31.MoPubPlugin.showInterstitialAd(MOPUB-AD-UNIT-ID)" }, AndroidJavaObject.Calls.GetRange(start, AndroidJavaObject.Calls.Count - start));
 
 		MEAds.DisplayBanner(MEAds.ADS_REGIE_t.FLURRY);
 		MEAds.DeleteBanner();

@@ -146,6 +146,12 @@ public class FightTests : ServerTest
 		sound.PlaySFX("dodge");
 		SoundManager.Mute(false);
 		Assert.Equal(new[] { "dodge", "hit_none" }, AudioSource.Played);
+		sound.PlaySFX("dodge", true);
+		AudioSource sfx = sound.GetComponents<AudioSource>()[1];
+		Assert.True(sfx.loop && sfx.isPlaying);
+		Assert.Equal("dodge", AudioSource.Played.Last());
+		sound.PreloadSound(new List<string> { "" });
+		Assert.True(sound.PreloadOver);
 
 		StringWriter log = new StringWriter();
 		TextWriter error = Console.Error;

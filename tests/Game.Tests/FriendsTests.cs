@@ -36,6 +36,9 @@ public class FriendsTests : ServerTest
 		Assert.True(Clip("btn_fleche_blue01").Visible);
 		Tap("btn_fleche_blue01");
 
+		// with no friend chosen, the challenge button does nothing
+		Tap("btn_affronter");
+		Assert.Empty(BulkyFacebook.Instance.m_invitations);
 		Tap("mc_ligne_facebook_defi_01");
 		Assert.Equal("Vodka", Clip("mc_txt_name_poulet04").Text);
 		Assert.Equal("Vodka", Clip("mc_txt_nom").Text);

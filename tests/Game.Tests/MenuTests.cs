@@ -69,8 +69,10 @@ public class MenuTests : GameTest
 		Assert.Equal(MENU_STATUS_t.ACTIVE, MEMenu.Status);
 		Assert.Same(evolution, MEMenu.pageActive);
 
-		// a transition popup goes to its page when answered
+		// a transition popup goes to its page when answered; a second one replaces the first
 		MEMenu.Instance.ShowPopupTransition(main, "_Info_labo");
+		MEMenu.Instance.ShowPopupTransition(main, "_Info_labo");
+		Assert.Single(MEMenu.m_popupList);
 		Engine.Frame();
 		Assert.Contains(GUIRecord.Last, i => i.Text == UTextManager.GetText("txt__Info_labo"));
 		GUIRecord.Tap("OK");

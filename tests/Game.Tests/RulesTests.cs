@@ -19,6 +19,7 @@ public class RulesTests : EngineTest
 		Vector3 up = new Vector3(0, 1, 0);
 		Assert.Equal(3f, MEMaths.SignedDistancePlanePoint(up, new Vector3(0, 1, 0), new Vector3(5, 4, 2)));
 		Assert.Equal(new Vector3(5, 1, 2), MEMaths.ProjectPointOnPlane(up, new Vector3(0, 1, 0), new Vector3(5, 4, 2)));
+		Assert.Equal(new Vector3(5, 1, 2), MEMaths.ProjectPointOnPlane(up * 2, new Vector3(0, 1, 0), new Vector3(5, 4, 2)));
 		Assert.Equal(new Vector3(0, 0, 2), MEMaths.SetVectorLength(new Vector3(0, 0, 5), 2));
 	}
 }

@@ -113,5 +113,37 @@ public class TournamentTests
 		early.SetLastRoundToWatch(now.ToLocalTime(), 3);
 		Assert.Equal(0, early.m_lastRound);
 		Assert.Equal(TournamentState.PENDING, early.m_actualState);
+
+		// a chicken in no match is not out
+		METournamentManager watcher = Bracket(8);
+		watcher.SetRoundsDate(1, now.AddDays(-1));
+		watcher.SetLastRoundToWatch(now.ToLocalTime(), 42);
+		Assert.False(watcher.PlayerIsOut);
+	}
+
+	[Fact]
+	public void ARoundBegunAnHourAgoNoLongerWaitsEastOfUtc()
+	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Etc/GMT-9");
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			DateTime now = DateTime.UtcNow;
+			METournamentManager t = Bracket(8);
+			t.SetRoundsDate(1, now.AddDays(-1));
+			t.SetRoundsDate(2, now.AddHours(-1));
+			t.SetRoundsDate(3, now.AddDays(1));
+			PlayRounds(t, 1);
+			t.SetLastRoundToWatch(now.AddDays(-1).ToLocalTime(), 1);
+			Assert.Equal(1, t.m_lastRound);
+			Assert.Equal(TimeSpan.FromHours(9), TimeZoneInfo.Local.BaseUtcOffset);
+			Assert.NotEqual(TournamentState.PENDING, t.m_actualState);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 }
