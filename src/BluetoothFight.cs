@@ -397,13 +397,13 @@ public class BluetoothFight : MonoBehaviour
 	public Rect OnGUIShowDeviceList(Rect a_rect)
 	{
         Rect adjustedRect = a_rect;
-        MEPage cp = this.gameObject.GetComponent<MEPage>();
-        if (cp != null)
+        MEPage page = this.gameObject.GetComponent<MEPage>();
+        if (page != null)
         {
-            MEGUIElement o = cp.m_elementsList.Find(delegate(MEGUIElement element) { return element.name == "BTList"; });
-            if (o != null)
+            MEGUIElement listElement = page.m_elementsList.Find(delegate(MEGUIElement element) { return element.name == "BTList"; });
+            if (listElement != null)
             {
-                adjustedRect = o.rect;
+                adjustedRect = listElement.rect;
             }
         }
 

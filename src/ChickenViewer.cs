@@ -376,14 +376,12 @@ public class ChickenViewer : MonoBehaviour
 	{
 		Color body = m_currentChicken.SkinColor;
 		Color comb = m_currentChicken.CombColor;
-		Color beak = m_currentChicken.PawsColor;
-		Color beard = m_currentChicken.BeakColor;
+		Color paws = m_currentChicken.PawsColor;
+		Color beak = m_currentChicken.BeakColor;
 		Color eyes = m_currentChicken.EyesColor;
 
-		// The order is body, comb, beak, paws, eyes, the same slot order InitColors uses: the
-		// local named beak holds PawsColor and beard holds BeakColor, so each colour goes back to
-		// its own slot.
-		Color[] colors = new [] { body, comb, beard, beak, eyes };
+		// The order is body, comb, beak, paws, eyes, the same slot order InitColors uses.
+		Color[] colors = new [] { body, comb, beak, paws, eyes };
 
 		for (int i = 0; i < colors.Length; ++i)
 		{

@@ -77,11 +77,11 @@ public class MenuFightingPage : MenuBase
         cgsOpponent.enabled = true;
 
         {
-            UMovieClipBase infLeft = guiMovieClip.FindByTag("fg");
-            if (infLeft != null)
+            UMovieClipBase foreground = guiMovieClip.FindByTag("fg");
+            if (foreground != null)
             {
                 // Puts the "fg" clip at z = -27 so it sits in front of the chicken displayers.
-                infLeft.transform.localPosition = new Vector3(infLeft.transform.localPosition.x, infLeft.transform.localPosition.y, -27);
+                foreground.transform.localPosition = new Vector3(foreground.transform.localPosition.x, foreground.transform.localPosition.y, -27);
             }
         }
 

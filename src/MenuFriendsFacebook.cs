@@ -249,16 +249,16 @@ public class MenuFriendsFacebook : MenuBase
           // The row's param is the friend data that OnFriendClick reads back.
           line.SetParam(f);
           friendPreview.SetParams(f);
-          bool gray = true;
-          for (int j = 0; j < f.m_chickens.Count && gray; ++j)
+          bool allValid = true;
+          for (int j = 0; j < f.m_chickens.Count && allValid; ++j)
           {
             bool opponentIsValid = isValidOpponent(f.m_chickens[j]);
             if (!opponentIsValid)
             {
-              gray = false;
+              allValid = false;
             }
           }
-          line.SetGrey(!gray);
+          line.SetGrey(!allValid);
         }
         else
         {
