@@ -172,18 +172,18 @@ public class FriendsManager : MonoBehaviour
 		m_datas_other_content = new List<FriendsDatas>();
 		m_datas_other_description = new Dictionary<string, Texture2D>();
 		
-		string[] list1 = a_data.Split( new char[]{'\u0003'} );
-		foreach( string data in list1 )
+		string[] records = a_data.Split( new char[]{'\u0003'} );
+		foreach( string data in records )
 		{
-			string[] list = data.Split( new char[]{'\u0002'} );
+			string[] fields = data.Split( new char[]{'\u0002'} );
 			// A record needs at least an id and a nickname. Empty pieces, such as the one after a
 			// trailing U+0003, are skipped here.
-			if( list.Length<=1 ) {
+			if( fields.Length<=1 ) {
 				BEDebug.Log( "continue" );
 				continue;
 			}
-			string uid = list[0];
-			string nickname = list[1];
+			string uid = fields[0];
+			string nickname = fields[1];
 			// A repeated uid reuses its entry and replaces the nickname and chickens, so the last
 			// record wins.
 			if( !m_other_friends_data.ContainsKey(uid) ) {
@@ -194,9 +194,9 @@ public class FriendsManager : MonoBehaviour
 			m_other_friends_data[uid].m_chickens = new List<Chicken>();
 			// Only friends that have a non-blank chicken field are put in the display lists.
 			// Friends without one stay in the dictionary but are never shown or selectable.
-			if( list.Length>2 && list[2].Trim().Length>0 )
+			if( fields.Length>2 && fields[2].Trim().Length>0 )
 			{
-				XmlDocument l_xml = MEData.LoadXML( list[2].Trim() );
+				XmlDocument l_xml = MEData.LoadXML( fields[2].Trim() );
 				BEDebug.Log( "xml charge pour l'ami " + nickname + " : \n" + MEData.GetXMLAsString(l_xml) + "\n" );
 				
 				XmlNodeList l_nodes = l_xml.GetElementsByTagName( "chicken" );
@@ -223,7 +223,7 @@ public class FriendsManager : MonoBehaviour
 		}
 		m_state_friendslist = STATE_FRIENDSLIST.LOADED;
 		// Closes the loading popup opened by setTypeOfList.
-		PopupManager.instance.CloseInterface( 5 );
+		PopupManager.instance.CloseInterface( PopupManager.LOADING );
 	}
 	
 	private void onFBFriendChickenReturn( string a_data )
@@ -233,16 +233,16 @@ public class FriendsManager : MonoBehaviour
 		m_datas_fb_content = new List<FriendsDatas>();
 		m_datas_fb_description = new Dictionary<string, Texture2D>();
 		
-		string[] list1 = a_data.Split( new char[]{'\u0003'} );
-		foreach( string data in list1 )
+		string[] records = a_data.Split( new char[]{'\u0003'} );
+		foreach( string data in records )
 		{
-			string[] list = data.Split( new char[]{'\u0002'} );
-			if( list.Length<=2 ) {
+			string[] fields = data.Split( new char[]{'\u0002'} );
+			if( fields.Length<=2 ) {
 				continue;
 			}
-			string fid = list[0];
-			string uid = list[1];
-			string nickname = list[2];
+			string fid = fields[0];
+			string uid = fields[1];
+			string nickname = fields[2];
 			// The first record for a given Facebook id wins and later duplicates are ignored.
 			if( m_fb_friends_data.ContainsKey(fid) ) {
 				
@@ -255,10 +255,10 @@ public class FriendsManager : MonoBehaviour
 			m_fb_friends_data[fid].m_uid = uid;
 			m_fb_friends_data[fid].m_nickname = nickname;
 			m_fb_friends_data[fid].m_chickens = new List<Chicken>();
-			if( list.Length>3 && list[3].Trim().Length>0 )
+			if( fields.Length>3 && fields[3].Trim().Length>0 )
 			{
-				BEDebug.Log( list[3] );
-				XmlDocument l_xml = MEData.LoadXML( list[3], true );
+				BEDebug.Log( fields[3] );
+				XmlDocument l_xml = MEData.LoadXML( fields[3], true );
 				XmlNodeList l_nodes = l_xml.GetElementsByTagName( "chicken" );
 				foreach( XmlNode l_node in l_nodes )
 				{
@@ -296,11 +296,11 @@ public class FriendsManager : MonoBehaviour
 	/// nickname. The friend is looked up by Facebook id after the download, so that id must still
 	/// be in m_fb_friends_data at that point.
 	/// </summary>
-	IEnumerator loadAnImage( string a_url, string a_uid )
+	IEnumerator loadAnImage( string a_url, string a_fid )
 	{
 		WWW mwww = new WWW(a_url);
 		yield return mwww;
-		m_datas_fb_description[m_fb_friends_data[a_uid].m_nickname] = mwww.texture;
+		m_datas_fb_description[m_fb_friends_data[a_fid].m_nickname] = mwww.texture;
 	}
 	/// <summary>
 	/// Shared failure handler for every request on this screen. NONE keeps the lists on the loading
@@ -309,7 +309,7 @@ public class FriendsManager : MonoBehaviour
 	private void onErrorFriendChickenReturn( string a_error )
 	{
 		m_state_friendslist = STATE_FRIENDSLIST.NONE;
-		PopupManager.instance.CloseInterface( 5 );
+		PopupManager.instance.CloseInterface( PopupManager.LOADING );
 		MEMenu.AddPopup("", UTextManager.GetText("txt__nofriends"), MEPopupType.Alert);
 	}
 	
@@ -342,10 +342,10 @@ public class FriendsManager : MonoBehaviour
 				{
 					// The Facebook path closes the popup at once because the login or association
 					// flow may show popups of its own.
-					PopupManager.instance.CloseInterface( 5 );
+					PopupManager.instance.CloseInterface( PopupManager.LOADING );
 					requestFriendsChicken();
 				} else {
-					PopupManager.instance.CloseInterface( 5 );
+					PopupManager.instance.CloseInterface( PopupManager.LOADING );
 					// After a successful login, initFBInfos fetches the user's details and then
 					// the friend list.
 					BulkyFacebook.Instance.Login(initFBInfos, null);
@@ -372,23 +372,23 @@ public class FriendsManager : MonoBehaviour
 	{
 		BEDebug.Log( "onInvitationReceived", true );
 		m_datas_request_content = new List<FriendsDatas>();
-		string[] list1 = a_data.Split( new char[]{'\u0003'} );
-		foreach( string data in list1 )
+		string[] records = a_data.Split( new char[]{'\u0003'} );
+		foreach( string data in records )
 		{
-			string[] list = data.Split( new char[]{'\u0002'} );
-			if( list.Length<=1 ) {
+			string[] fields = data.Split( new char[]{'\u0002'} );
+			if( fields.Length<=1 ) {
 				BEDebug.Log( "continue", true );
 				continue;
 			}
-			string uid = list[0];
-			string nickname = list[1];
+			string uid = fields[0];
+			string nickname = fields[1];
 			FriendsDatas l_friend = new FriendsDatas();
 			l_friend.m_uid = uid;
 			l_friend.m_nickname = nickname;
 			m_datas_request_content.Add( l_friend );
 		}
 		m_state_friendslist = STATE_FRIENDSLIST.LOADED;
-		PopupManager.instance.CloseInterface( 5 );
+		PopupManager.instance.CloseInterface( PopupManager.LOADING );
 	}
 	/// <summary>
 	/// Unlike onInvitationReceived, this shows only the first pending invitation as a confirm
@@ -400,19 +400,16 @@ public class FriendsManager : MonoBehaviour
 	    
 		BEDebug.Log( "onInvitationReceived", true );
 		m_datas_request_content = new List<FriendsDatas>();
-		string[] list1 = a_data.Split( new char[]{'\u0003'} );
+		string[] records = a_data.Split( new char[]{'\u0003'} );
         
-		if (list1.Length > 0) {
-            string[] list = list1[0].Split(new char[] { '\u0002' });
+		if (records.Length > 0) {
+            string[] fields = records[0].Split(new char[] { '\u0002' });
 			// No invitation, or a malformed record, means no popup is shown and the chain stops.
-			if( list.Length<=1 ) {
+			if( fields.Length<=1 ) {
 				return;
 			}
-			string uid = list[0];
-			string nickname = list[1];
-			FriendsDatas l_friend = new FriendsDatas();
-			l_friend.m_uid = uid;
-			l_friend.m_nickname = nickname;
+			string uid = fields[0];
+			string nickname = fields[1];
             MEMenu.AddPopup(UTextManager.GetText("txt__InvitationReceived"), UTextManager.GetText("txt__InvitedMessage").Replace("{login}", nickname), MEPopupType.Confirm, (bool a_accept) => {
                 HttpRequests.answerInvitations(uid, a_accept, (string a_result) => {
                     CheckInvitations();
@@ -432,23 +429,23 @@ public class FriendsManager : MonoBehaviour
 	{
 		BEDebug.Log( "onInvitationReceived", true );
 		m_datas_send_request_content = new List<FriendsDatas>();
-		string[] list1 = a_data.Split( new char[]{'\u0003'} );
-		foreach( string data in list1 )
+		string[] records = a_data.Split( new char[]{'\u0003'} );
+		foreach( string data in records )
 		{
-			string[] list = data.Split( new char[]{'\u0002'} );
-			if( list.Length<=1 ) {
+			string[] fields = data.Split( new char[]{'\u0002'} );
+			if( fields.Length<=1 ) {
 				BEDebug.Log( "continue", true );
 				continue;
 			}
-			string uid = list[0];
-			string nickname = list[1];
+			string uid = fields[0];
+			string nickname = fields[1];
 			FriendsDatas l_friend = new FriendsDatas();
 			l_friend.m_uid = uid;
 			l_friend.m_nickname = nickname;
 			m_datas_send_request_content.Add( l_friend );
 		}
 		m_state_friendslist = STATE_FRIENDSLIST.LOADED;
-		PopupManager.instance.CloseInterface( 5 );
+		PopupManager.instance.CloseInterface( PopupManager.LOADING );
 	}
 	
 	public bool isCurrentState( STATE_CURRENT_FRIENDSLIST a_type ){
@@ -486,9 +483,9 @@ public class FriendsManager : MonoBehaviour
 	{
 		if( a_answer )
 		{
-			string a = m_invitation_popup.m_field;
+			string nickname = m_invitation_popup.m_field;
 			m_invitation_popup = null;
-			HttpRequests.inviteFriend(a, onRequestInvitationFriend, onErrorFriendChickenReturn );
+			HttpRequests.inviteFriend(nickname, onRequestInvitationFriend, onErrorFriendChickenReturn );
 		}
 	}
 	public void onRequestInvitationFriend( string a_data )
@@ -632,7 +629,7 @@ public class FriendsManager : MonoBehaviour
 	public IEnumerator triggerSelection( int a_selection ){
 		yield return new WaitForEndOfFrame();
 		SelectOpponent.Instance.SetOpponentList(GetListFriend()[a_selection].m_chickens);
-		PopupManager.instance.CloseInterface( 5 );
+		PopupManager.instance.CloseInterface( PopupManager.LOADING );
 	}
 	
 	public void OnFriendSelection( int a_selection )
@@ -668,9 +665,9 @@ public class FriendsManager : MonoBehaviour
 				GUILayout.Label( UTextManager.GetText( "txt__Loading" ) );
 			} else {
 				var content = new List<GUIContent>();
-				foreach( var m_datas in m_datas_request_content )
+				foreach( var l_request in m_datas_request_content )
 				{
-					content.Add( new GUIContent(m_datas.m_nickname) );
+					content.Add( new GUIContent(l_request.m_nickname) );
 				}
 				m_selectedRequest = MEGUIList.GUIList( content.ToArray(), m_selectedRequest, scrollPositionList1, a_rect );
 				
@@ -737,9 +734,9 @@ public class FriendsManager : MonoBehaviour
 				GUILayout.Label( UTextManager.GetText( "txt__Loading" ) );
 			} else {
 				var content = new List<GUIContent>();
-				foreach( var m_datas in m_datas_send_request_content )
+				foreach( var l_request in m_datas_send_request_content )
 				{
-					content.Add( new GUIContent(m_datas.m_nickname) );
+					content.Add( new GUIContent(l_request.m_nickname) );
 				}
 				m_selectedSendedRequest = MEGUIList.GUIList( content.ToArray(), m_selectedSendedRequest, scrollPositionList2, a_rect );
 				
