@@ -74,7 +74,7 @@ public class MEMenu : MonoBehaviour
   private bool m_reinitGuiskin;
 	public static Dictionary<string, Font> m_loadedFonts;
 	protected string m_bundleName;
-	protected string m_bundle_name;
+	protected string m_language;
 	protected Dictionary<string,string> m_fontsNames;
 	protected string m_font_name;
 	protected bool m_loaded=false;
@@ -125,7 +125,7 @@ public class MEMenu : MonoBehaviour
     get
     {
       // Diagonal in inches of the reference resolution, e.g. 1280 px / 160 DPI = 8.
-      return m_referenceResolution.magnitude / (float)m_referenceScreenDPI;
+      return m_referenceResolution.magnitude / m_referenceScreenDPI;
     }
   }
 
@@ -587,16 +587,16 @@ public class MEMenu : MonoBehaviour
     m_delayedPage.Add(t, a_page);
   }
 
-  public void GotoPageMorpheeNamed(string a_string)
+  public void GotoPageMorpheeNamed(string a_name)
   {
-    MEPage page = GetPage(a_string);
+    MEPage page = GetPage(a_name);
     if (page != null)
     {
       GotoMenuMorphee(page);
     }
     else
     {
-      Debug.LogWarning("Unable to find " + a_string + " page");
+      Debug.LogWarning("Unable to find " + a_name + " page");
     }
   }
 
@@ -999,13 +999,10 @@ public class MEMenu : MonoBehaviour
       {
         UpdateWindow(ref window);
 
-        Vector2 screenCenter = MEUtilities.GetScreenCenter();
-		Rect updatedRectPopUp = new Rect(screenCenter.x - window.rect.width / 2, screenCenter.y - window.rect.height / 2, window.rect.width, window.rect.height);
-		
 		if (window.skin != null)
-          updatedRectPopUp = GUILayout.Window(window.id, window.rect, DisplayPopup, string.Empty, window.skin.window, m_guiLayoutOptions);
+          GUILayout.Window(window.id, window.rect, DisplayPopup, string.Empty, window.skin.window, m_guiLayoutOptions);
         else
-          updatedRectPopUp = GUILayout.Window(window.id, window.rect, DisplayPopup, string.Empty, m_guiLayoutOptions);
+          GUILayout.Window(window.id, window.rect, DisplayPopup, string.Empty, m_guiLayoutOptions);
 
         m_popupList[0] = window;
       }
@@ -1114,12 +1111,12 @@ public class MEMenu : MonoBehaviour
 	
   }
 
-  internal static void ChangeMainFont(string a_font_name)
+  internal static void ChangeMainFont(string a_language)
   {
 	  
-    // m_bundle_name must be a language key present in m_fontsNames, since isLoaded indexes that
+    // m_language must be a language key present in m_fontsNames, since isLoaded indexes that
     // dictionary with it.
-    Instance.m_bundle_name=a_font_name;
+    Instance.m_language=a_language;
     Instance.unloadBundle();
     Instance.loadFromBundle();
   }
@@ -1132,7 +1129,7 @@ public class MEMenu : MonoBehaviour
   
   internal static void ReinitFont(){
     // Resets to the default font and sets the flag so the next OnGUI calls ChangeMainFontTrigger.
-    Instance.m_bundle_name=LANGUAGES.AUTO.ToString();
+    Instance.m_language=LANGUAGES.AUTO.ToString();
     Instance.unloadBundle();
     Instance.m_reinitGuiskin=true;
   }
@@ -1141,7 +1138,7 @@ public class MEMenu : MonoBehaviour
 	  m_bundle=null;
 	  // Bundle name is built as language + tier + platform, e.g. ratio 1.2 on Android with "FR"
 	  // gives "FR_Medium_Android".
-	  m_bundleName = "" + m_bundle_name;
+	  m_bundleName = "" + m_language;
 	  // These tier thresholds must match the ones in PrepareStyle and isLoaded, or the font names
 	  // looked up will not exist in the bundle.
 	  if (m_ratio >= 1.5f)
@@ -1194,9 +1191,9 @@ public class MEMenu : MonoBehaviour
             {
                 m_loaded = true;
 
-                // Throws KeyNotFoundException if m_bundle_name is not one of the language keys
+                // Throws KeyNotFoundException if m_language is not one of the language keys
                 // added in onInitialisation.
-                m_font_name = m_fontsNames[m_bundle_name];
+                m_font_name = m_fontsNames[m_language];
                 Font unpackedFont;
                 BEDebug.Log("Unpack " + m_font_name, true);
 
