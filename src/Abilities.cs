@@ -50,7 +50,7 @@ public class AbilityTrigger
         {
             // The condition stat is given by enum name or number in XML, parsed through Enum.Parse
             // rather than int.Parse.
-            m_ifCondition = (ChickenStat)(int)Enum.Parse(typeof(ChickenStat), a_node.Attributes["ifcondition"].Value);
+            m_ifCondition = (ChickenStat)Enum.Parse(typeof(ChickenStat), a_node.Attributes["ifcondition"].Value);
             m_ifOperator = int.Parse(a_node.Attributes["operator"].Value);
             m_ifValue = int.Parse(a_node.Attributes["ifvalue"].Value);
         }

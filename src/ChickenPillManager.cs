@@ -16,7 +16,6 @@ public class ChickenPillManager
 
 	private List<Doping> m_dopings = new List<Doping>();
 	private Dictionary<DopeType, Doping> m_actual = new Dictionary<DopeType, Doping>();
-	private DopeType m_lastShown = DopeType.NONE;
 
 	public static ChickenPillManager Instance
 	{
@@ -47,7 +46,6 @@ public class ChickenPillManager
 	private void SetActual(DopeType a_type, Doping a_doping)
 	{
 		m_actual[a_type] = a_doping;
-		m_lastShown = a_type;
 		if (a_type == DopeType.PILLS)
 		{
 			currentStatPill = a_doping.m_link;
@@ -113,14 +111,6 @@ public class ChickenPillManager
 		}
 		manager.UpdateChickenProfile();
 		return m_actual[a_type].m_boosts;
-	}
-
-	/// <summary>
-	/// The boosts of the doping shown last.
-	/// </summary>
-	public Dictionary<ChickenStat, int> GetActualDopingBoosts()
-	{
-		return m_actual[m_lastShown].m_boosts;
 	}
 
 	/// <summary>

@@ -144,7 +144,7 @@ public class ChickenPreview
             m_ChickenViewer.SetParameters(
                         m_chickenToShow, // Chicken
                         parent, // parent
-                        new Vector3(clipTransform.transform.position.x, clipTransform.transform.position.y, clipTransform.transform.position.z), // pos
+                        clipTransform.transform.position, // pos
                         clip.gameObject.layer, // layer
                         headOnly, // isHeadOnly
                         true, // miniHead

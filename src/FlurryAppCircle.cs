@@ -10,8 +10,7 @@ public  class FlurryAppCircle : MonoBehaviour {
    public static void Init( string key, GameObject a_prefabFlurryManager )
    {
 		bool testLocation = false;
-		bool testAds = false;
-		testAds = true;
+		bool testAds = true;
 #region Debug	
 	BEDebug.Log("[FlurryAppCircle] Android init with key "+key, true);
 #endregion Debug

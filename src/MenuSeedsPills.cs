@@ -222,10 +222,6 @@ public class MenuSeedsPills : MenuBase
         
         UpdateClipShow();
 
-        Dictionary<ChickenStat, int> listMod = ChickenPillManager.Instance.GetActualDopingBoosts();
-
-        Chicken myChicken = ChickenManager.Instance.CurrentChicken;
-        
         // Update description
         Utils.SetClipText(m_txtDesc, UTextManager.GetText("txt_" + ChickenPillManager.Instance.GetActualDopingDescription(m_typeShow)));
 

@@ -47,16 +47,15 @@ public class MenuTitle : MenuBase
     {
         base.InitButton(_button);
 
-        GUIButton btn = _button;
-        if (btn == null)
+        if (_button == null)
         {
             return;
         }
         // This runs for every button passed in, not only the start button.
         ChickenAds.trackStartEventWithFlurry();
-        if (btn.buttonName == BTN_START)
+        if (_button.buttonName == BTN_START)
         {
-            btn.SetCallBack(OnStart);
+            _button.SetCallBack(OnStart);
         }
     }
 
